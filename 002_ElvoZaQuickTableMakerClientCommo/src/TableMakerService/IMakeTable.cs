@@ -1,0 +1,57 @@
+namespace ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="TableMakerService.IMakeTable")]
+    public interface IMakeTable {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/GetUpgradingDlls", ReplyAction="http://tempuri.org/IMakeTable/GetUpgradingDllsResponse")]
+        ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.UpgradeFilesInfo GetUpgradingDlls(int dateVersion);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/MakeTable", ReplyAction="http://tempuri.org/IMakeTable/MakeTableResponse")]
+        System.IO.Stream MakeTable(ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.TableParamters tableParamter, string userName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/UserLogin", ReplyAction="http://tempuri.org/IMakeTable/UserLoginResponse")]
+        int UserLogin(ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.UserToken userObj);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/UserLogOff", ReplyAction="http://tempuri.org/IMakeTable/UserLogOffResponse")]
+        void UserLogOff(string userName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/Heatbeat", ReplyAction="http://tempuri.org/IMakeTable/HeatbeatResponse")]
+        string Heatbeat(string userName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/ModifyPassword", ReplyAction="http://tempuri.org/IMakeTable/ModifyPasswordResponse")]
+        string ModifyPassword(string userName, string oldPwd, string newPwd);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/DownLoadFile", ReplyAction="http://tempuri.org/IMakeTable/DownLoadFileResponse")]
+        System.IO.Stream DownLoadFile(int fileId);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/RenderSupportFileType", ReplyAction="http://tempuri.org/IMakeTable/RenderSupportFileTypeResponse")]
+        ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.SupportFileTypeInfo RenderSupportFileType(int versionInfo);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/RegisteUser", ReplyAction="http://tempuri.org/IMakeTable/RegisteUserResponse")]
+        long RegisteUser();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/ModifyEmail", ReplyAction="http://tempuri.org/IMakeTable/ModifyEmailResponse")]
+        void ModifyEmail(string userName, string email);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/RenderUserMail", ReplyAction="http://tempuri.org/IMakeTable/RenderUserMailResponse")]
+        string RenderUserMail(string userName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/SendUserPwdEmail", ReplyAction="http://tempuri.org/IMakeTable/SendUserPwdEmailResponse")]
+        int SendUserPwdEmail(string userName);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/GetWordAppPoolInfo", ReplyAction="http://tempuri.org/IMakeTable/GetWordAppPoolInfoResponse")]
+        ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.AppPoolInfo GetWordAppPoolInfo();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/GetWPSAppPoolInfo", ReplyAction="http://tempuri.org/IMakeTable/GetWPSAppPoolInfoResponse")]
+        ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.AppPoolInfo GetWPSAppPoolInfo();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/ResetWordAppPool", ReplyAction="http://tempuri.org/IMakeTable/ResetWordAppPoolResponse")]
+        void ResetWordAppPool();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/ResetWPSAppPool", ReplyAction="http://tempuri.org/IMakeTable/ResetWPSAppPoolResponse")]
+        void ResetWPSAppPool();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IMakeTable/UserFeedback", ReplyAction="http://tempuri.org/IMakeTable/UserFeedbackResponse")]
+        void UserFeedback(ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.FeedbackInfo feedbackInfo);
+    }
+}

@@ -1,0 +1,409 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElvoZa.QuickTableMaker.Client.CommonLib;
+
+namespace ElvoZa.QuickTableMaker.Client.UI
+{
+    /// <summary>
+    /// Tracks a drag selection as two lists: visited column indexes and visited row indexes. Entry
+    /// 0 is the mouse-down cell and the last entry is the current outer edge. The selection is the
+    /// rectangle between first and last of each list.
+    /// </summary>
+    class MouseChooseHelper
+    {
+        protected MainWindow _MainFrm;
+        protected CCellInfo _DownCellObj;
+        protected CCellInfo _PreviousCellObj_Move;
+        private List<int> _HorozCellsColumnIndex;
+        private List<int> _VerticalCellsRowIndex;
+        protected MouseChooseHelper(MainWindow mainFrm) 
+        {
+            _MainFrm = mainFrm;
+            _HorozCellsColumnIndex = new List<int>();
+            _VerticalCellsRowIndex = new List<int>();
+        }
+        /// <summary>
+        /// The index lists are private and never cleared, so each drag needs a new helper from this
+        /// factory. A reused helper would keep the old anchor at entry 0.
+        /// </summary>
+        public static MouseChooseHelper MouseHelperFactory(MainWindow mainFrm)
+        {
+            if (mainFrm.tabItem_Advance.IsSelected)
+            {
+                return new MouseChooseHelper_AbNormal(mainFrm);
+            }
+            else
+            {
+                return new MouseChooseHelper_Normal(mainFrm);
+            }
+        }
+
+        #region 这两个方法根据是否是异形表格,重写不重写
+        /// <summary>
+        /// Must run before MouseMove or MouseUp. It seeds both lists with the anchor cell, and
+        /// MouseUp on empty lists throws ArgumentOutOfRangeException.
+        /// </summary>
+        public virtual void MouseDown(CCellInfo cellObj,bool clearFlag)
+        {
+            _DownCellObj = cellObj;
+            _MainFrm.DrawBackground(cellObj, clearFlag);
+            _HorozCellsColumnIndex.Add(cellObj.ColumnIndex);
+            _VerticalCellsRowIndex.Add(cellObj.RowIndex);
+        }
+        public virtual List<CCellInfo> MouseUp()
+        {
+            // The order of entries may run backwards. For example, rows [3,2] and columns [1,4]
+            // give rows 2..3 and columns 1..4, which is 8 cells returned row by row. Every row in
+            // that range must have at least collastIndex+1 cells.
+            int StartRowIndex = _VerticalCellsRowIndex[0];
+            int EndRowIndex = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+            int StartColumnIndex = _HorozCellsColumnIndex[0];
+            int EndColumnIndex = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+            int rowfristIndex = StartRowIndex <= EndRowIndex ? StartRowIndex : EndRowIndex;
+            int rowlastIndex = StartRowIndex > EndRowIndex ? StartRowIndex : EndRowIndex;
+            int colfristIndex = StartColumnIndex <= EndColumnIndex ? StartColumnIndex : EndColumnIndex;
+            int collastIndex = StartColumnIndex > EndColumnIndex ? StartColumnIndex : EndColumnIndex;
+            List<CCellInfo> cellObjsList = new List<CCellInfo>();
+            for (int iRowIndex = rowfristIndex; iRowIndex <= rowlastIndex; iRowIndex++)
+            {
+                for (int iColumnIndex = colfristIndex; iColumnIndex <= collastIndex; iColumnIndex++)
+                {
+                    CCellInfo cell = _MainFrm._TableParm.RowList[iRowIndex].CellsList[iColumnIndex];
+                    cellObjsList.Add(cell);
+                }
+            }
+            return cellObjsList;
+        }
+        #endregion
+
+        //鼠标移动选择Cell
+        public virtual void MouseMove(CCellInfo cellObj)
+        {
+            // The first move after mouse-down is measured against the anchor. Later moves are
+            // measured against the previous move cell.
+            if (_PreviousCellObj_Move == null)
+            {
+                // This is a reference comparison, so hovering over the anchor itself changes
+                // nothing.
+                if (cellObj == _DownCellObj)
+                    return;
+                bool isNotHorizAndVertical = CheckIsNotHorizAndVertical(_DownCellObj, cellObj);
+                if (isNotHorizAndVertical)
+                {
+                    // A diagonal first move is snapped to the anchor's row at the new column, so
+                    // the first extension is horizontal. If the table has no columns, no snap
+                    // happens and both indexes are recorded.
+                    cellObj = _DownCellObj.Row.CellsList[cellObj.ColumnIndex];
+                }
+                CellMoveDirection MoveDirection = GetCellMoveDirection(_DownCellObj, cellObj);
+                if (MoveDirection == CellMoveDirection.Horizen)
+                {
+                    _HorozCellsColumnIndex.Add(cellObj.ColumnIndex);
+                }
+                else if (MoveDirection == CellMoveDirection.Vertical)
+                {
+                    _VerticalCellsRowIndex.Add(cellObj.RowIndex);
+                }
+                else
+                {
+                    _HorozCellsColumnIndex.Add(cellObj.ColumnIndex);
+                    _VerticalCellsRowIndex.Add(cellObj.RowIndex);
+                }
+                _MainFrm.DrawBackground(cellObj, false);
+                _PreviousCellObj_Move = cellObj;
+            }
+            else
+            {
+                if (cellObj == _PreviousCellObj_Move)
+                    return;
+                MoveToCell(cellObj);
+                _PreviousCellObj_Move = cellObj;
+            }
+        }
+        /// <summary>
+        /// Forward means the new cell's index is not recorded yet: new cells are painted and their
+        /// indexes appended. Otherwise the outer row or column is unpainted and its last entry
+        /// dropped. Exceptions are only traced, so the lists can be left partly updated.
+        /// </summary>
+        protected virtual void MoveToCell(CCellInfo cellObj)
+        {
+            try
+            {
+                CellMoveDirection MoveDirection = GetCellMoveDirection(_PreviousCellObj_Move, cellObj);
+                bool isMoveForward = CheckMoveForward(cellObj,MoveDirection);
+                if (isMoveForward) 
+                {
+                    List<CCellInfo> cellsList = GetNewsCells(MoveDirection, cellObj);
+                    foreach (CCellInfo cell in cellsList)
+                    {
+                        CCellInfo cellObj_Move = cell;
+                        _MainFrm.DrawBackground(cellObj_Move, false);
+                        // The Contains checks keep every index unique. That lets a retreat remove
+                        // exactly one step.
+                        if (!_HorozCellsColumnIndex.Contains(cellObj_Move.ColumnIndex))
+                        {
+                            _HorozCellsColumnIndex.Add(cellObj_Move.ColumnIndex);
+                        }
+                        if (!_VerticalCellsRowIndex.Contains(cellObj_Move.RowIndex))
+                        {
+                            _VerticalCellsRowIndex.Add(cellObj_Move.RowIndex);
+                        }
+                    }
+                }
+                else
+                {
+                    List<CCellInfo> cellsList = GetDeleteCells(MoveDirection, cellObj);
+                    foreach (CCellInfo cell in cellsList)
+                    {
+                        CCellInfo cellObj_Move = cell;
+                        _MainFrm.RemoveBackGroud(cellObj_Move);
+                    }
+                    if (MoveDirection == CellMoveDirection.Horizen)
+                    {
+                        // Remove drops the first entry equal to this value. Because entries are
+                        // unique, that is the last entry.
+                        _HorozCellsColumnIndex.Remove(_HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1]);
+                    }
+                    else if (MoveDirection == CellMoveDirection.Vertical)
+                    {
+                        _VerticalCellsRowIndex.Remove(_VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1]);
+                    }
+                    else
+                    {
+                        _HorozCellsColumnIndex.Remove(_HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1]);
+                        _VerticalCellsRowIndex.Remove(_VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1]);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Utility.TraceError(ex.Message + "," + ex.StackTrace);
+            }
+        }
+        /// <summary>
+        /// Returns the cells on the current outer edge: the last recorded column across all
+        /// selected rows, and/or the last recorded row across all selected columns.
+        /// </summary>
+        protected virtual List<CCellInfo> GetDeleteCells(CellMoveDirection moveDirection,CCellInfo cellObj)
+        {
+            List<CCellInfo> deleteList = new List<CCellInfo>();
+
+            int v1 = _HorozCellsColumnIndex[0];
+            int v2 = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+            int colfristIndex = v1 < v2 ? v1 : v2;
+            int collastIndex = v1 < v2 ? v2 : v1;
+
+            int v3 = _VerticalCellsRowIndex[0];
+            int v4 = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+            int rowfristIndex = v3 < v4 ? v3 : v4;
+            int rowlastIndex = v3 < v4 ? v4 : v3; 
+            if (moveDirection == CellMoveDirection.Horizen)//横向走
+            {
+                if (colfristIndex == collastIndex)
+                {
+                    // This is only traced. The edge column is still returned.
+                    Utility.TraceError("GetDeleteCells.Ishorz is true,however startColumnIndex == endColumnIndex");
+                } 
+                int cellIndex_First = cellObj.ColumnIndex;
+                int cellColumnIndex_Last = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+                for (int j = rowfristIndex; j <= rowlastIndex; j++)
+                {
+                    var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
+                    deleteList.Add(cell);
+                }
+            }
+            else if(moveDirection == CellMoveDirection.Vertical)//纵向走
+            {
+                if (rowfristIndex == rowlastIndex)
+                {
+                    Utility.TraceError("GetDeleteCells.Ishorz is false,however startRowIndex == endRowIndex");
+                } 
+               
+                int rowIndex_First = cellObj.RowIndex;
+                int rowIndex_Last = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+                for (int j = colfristIndex; j <= collastIndex; j++)
+                {
+                    var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
+                    deleteList.Add(cell);
+                }
+            }
+            else//两向都走
+            {
+                // In the Both case the corner cell (last row, last column) is added by both loops,
+                // so it is returned twice.
+                int rowIndex_First = cellObj.RowIndex;
+                int rowIndex_Last = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+                for (int j = colfristIndex; j <= collastIndex; j++)
+                {
+                    var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
+                    deleteList.Add(cell);
+                }
+                int cellColumnIndex_First = cellObj.ColumnIndex;
+                int cellColumnIndex_Last = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+                for (int j = rowfristIndex; j <= rowlastIndex; j++)
+                {
+                    var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
+                    deleteList.Add(cell);
+                }
+            }
+            return deleteList;
+        }
+
+        /// <summary>
+        /// 获得新添加的CellList
+        /// </summary>
+        /// <param name="moveDirection"></param>
+        /// <param name="cellObj"></param>
+        /// <returns></returns>
+        protected virtual List<CCellInfo> GetNewsCells(CellMoveDirection moveDirection, CCellInfo cellObj)
+        {
+            try
+            {
+                List<CCellInfo> deleteList = new List<CCellInfo>(); 
+                int v1 = _HorozCellsColumnIndex[0];
+                int v2 = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+                int colfristIndex = v1 < v2 ? v1 : v2;
+                int collastIndex = v1 < v2 ? v2 : v1;
+
+                int v3 = _VerticalCellsRowIndex[0];
+                int v4 = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+                int rowfristIndex = v3 < v4 ? v3 : v4;
+                int rowlastIndex = v3 < v4 ? v4 : v3; 
+                // Cells between the last recorded column v2 and the new column, excluding v2, for
+                // every selected row. With v2=3 and a new column of 5 the range is 4..5. With a
+                // new column of 1 it is 1..2.
+                if (moveDirection == CellMoveDirection.Horizen)
+                {
+                    int cellColumnIndex = cellObj.ColumnIndex;
+                    //横向走,则增加的每一行的cell1
+                    for (int j = rowfristIndex; j <= rowlastIndex; j++)
+                    {
+                        int temp1 = cellColumnIndex > v2 ? v2 + 1 : cellColumnIndex;
+                        int temp2 = cellColumnIndex <= v2 ? v2 - 1 : cellColumnIndex;
+                        for (int i = temp1; i <= temp2; i++)
+                        {
+                            CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[i];
+                            deleteList.Add(cell);
+                        }
+                    }
+                }
+                else if (moveDirection == CellMoveDirection.Vertical)
+                {
+                    // Same rule for rows against the last recorded row v4. With v4=2 and a new row
+                    // of 4 the range is 3..4.
+                    int rowIndex = cellObj.RowIndex;
+                    //纵向走,则增加的每一列的cell
+                    for (int j = colfristIndex; j <= collastIndex; j++)
+                    {
+                        int temp1 = rowIndex < v4 ? rowIndex : v4 + 1;
+                        int temp2 = rowIndex >= v4 ? rowIndex : v4 - 1;
+                        for (int i = temp1; i <= temp2; i++)
+                        {
+                            CCellInfo cell = _MainFrm._TableParm.RowList[i].CellsList[j];
+                            deleteList.Add(cell);
+                        }
+                    }
+                }
+                else
+                {
+                    // The new row over the column span widened to the new column, plus the new
+                    // column over the current row span. For example, columns 1..2, rows 1..2 and a
+                    // new cell at (3,3) give row 3 across columns 1..3 plus column 3 across rows
+                    // 1..2.
+                    int CellColumnIndex = cellObj.ColumnIndex;
+                    int rowIndex = cellObj.RowIndex;
+                    colfristIndex = colfristIndex < CellColumnIndex ? colfristIndex : CellColumnIndex;
+                    collastIndex = collastIndex > CellColumnIndex ? collastIndex : CellColumnIndex;
+                    for (int j = colfristIndex; j <= collastIndex; j++)
+                    {
+                        CCellInfo cell = _MainFrm._TableParm.RowList[rowIndex].CellsList[j];
+                        deleteList.Add(cell);
+                    }
+                    for (int j = rowfristIndex; j <= rowlastIndex; j++)
+                    {
+                        CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[CellColumnIndex];
+                        deleteList.Add(cell);
+                    }
+                }
+                return deleteList;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+        /// <summary>
+        /// True only when both row and column differ. Always false when the table's ColumnList is
+        /// null or empty.
+        /// </summary>
+        protected bool CheckIsNotHorizAndVertical(CCellInfo previousCell, CCellInfo newCell) 
+        {
+            if (previousCell.Row.Table.ColumnList != null
+                && previousCell.Row.Table.ColumnList.Count != 0)
+            {
+                int previousCell_RowIndex = previousCell.RowIndex;
+                int previousCell_ColumnIndex = previousCell.ColumnIndex;
+
+                int newCell_RowIndex = newCell.RowIndex;
+                int newCell_ColumnIndex = newCell.ColumnIndex;
+                if (previousCell_RowIndex != newCell_RowIndex && previousCell_ColumnIndex != newCell_ColumnIndex)
+                {
+                    return true;
+                }
+                return false;
+            }
+            return false;
+        }
+        /// <summary>
+        /// Rows are checked first, so the same row, including the same cell, gives Horizen. Only
+        /// then does the same column give Vertical, and anything else gives Both.
+        /// </summary>
+        protected CellMoveDirection GetCellMoveDirection(CCellInfo previousCell, CCellInfo newCell) 
+        {
+            int previousCell_RowIndex = previousCell.RowIndex;
+            int previousCell_ColumnIndex = previousCell.ColumnIndex;
+
+            int newCell_RowIndex = newCell.RowIndex;
+            int newCell_ColumnIndex = newCell.ColumnIndex;
+            if (newCell_RowIndex == previousCell_RowIndex)
+            {
+                return CellMoveDirection.Horizen;
+            }
+            else if (newCell_ColumnIndex == previousCell_ColumnIndex)
+            {
+                return CellMoveDirection.Vertical;
+            }
+            else
+            {
+                return CellMoveDirection.Both;
+            }
+        }
+        protected virtual bool CheckMoveForward(CCellInfo newCell,CellMoveDirection moveDirection) 
+        {
+            bool flag  = false;
+            if (moveDirection == CellMoveDirection.Horizen)
+            {
+                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex);
+            }
+            else if (moveDirection == CellMoveDirection.Vertical)
+            {
+                flag = !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
+            }
+            else
+            {
+                // For Both, the row and the column must both be new. Otherwise the move counts as
+                // a retreat.
+                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex) && !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
+            }
+            return flag;
+        }
+    }
+
+    class MouseChooseHelper_Normal : MouseChooseHelper
+    {
+        public MouseChooseHelper_Normal(MainWindow mainWindow):base(mainWindow)
+        {
+        }
+    }
+}
