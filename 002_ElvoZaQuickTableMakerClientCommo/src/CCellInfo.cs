@@ -10,6 +10,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
     /// <summary>
     /// 单元格
     /// </summary>
+    [Serializable]
     public class CCellInfo
     {
         #region Member

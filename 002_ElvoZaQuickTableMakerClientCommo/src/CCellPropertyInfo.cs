@@ -1,9 +1,11 @@
+using System;
 namespace ElvoZa.QuickTableMaker.Client.CommonLib
 {
     /// <summary>
     /// Per-cell flags saying whether the width and height may be changed and which sides (top,
     /// down, left, right) may be linked. All flags default to false until set.
     /// </summary>
+    [Serializable]
     public class CCellPropertyInfo
     {
         private bool modifyWidth;

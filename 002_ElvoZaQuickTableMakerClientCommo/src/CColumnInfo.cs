@@ -7,6 +7,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
     /// Column of a table. It keeps width in two units for the target and current state, plus a
     /// character count for non-accurate mode.
     /// </summary>
+    [Serializable]
     public class CColumnInfo
     {
         private int index;

@@ -6,6 +6,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
     /// Merge range from StartCell to EndCell. Both cells, and their Row, must be set before the
     /// getters are read.
     /// </summary>
+    [Serializable]
     public class CMergeCells
     {
         private CCellInfo startCell;

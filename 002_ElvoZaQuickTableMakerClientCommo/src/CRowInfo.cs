@@ -7,6 +7,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
     /// Row of a table. It keeps height in two units for the target and current state, plus a
     /// character count, and the cells it holds.
     /// </summary>
+    [Serializable]
     public class CRowInfo
     {
         private double rowTo_Point;

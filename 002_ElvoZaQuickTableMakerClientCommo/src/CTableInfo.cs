@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 
 namespace ElvoZa.QuickTableMaker.Client.CommonLib
 {
+    [Serializable]
     public  class CTableInfo
     {
         #region 属性

@@ -1,4 +1,4 @@
-namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
+namespace ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService {
     using System.Runtime.Serialization;
     using System;
     
@@ -98,10 +98,107 @@ namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
     }
 }
 
-namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
+namespace ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService {
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+    
+    [DataContract(Name="UserToken", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class UserToken {
+        
+        [DataMember]
+        public string Name { get; set; }
+        
+        [DataMember]
+        public string Pwd { get; set; }
+    }
+    
+    [DataContract(Name="FeedbackInfo", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class FeedbackInfo {
+        
+        [DataMember]
+        public string ContactInfo { get; set; }
+        
+        [DataMember]
+        public string UserName { get; set; }
+        
+        [DataMember]
+        public System.DateTime Time { get; set; }
+        
+        [DataMember]
+        public string Feedback { get; set; }
+    }
+    
+    [DataContract(Name="UpgradeFilesInfo", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class UpgradeFilesInfo {
+        
+        [DataMember]
+        public int Version { get; set; }
+        
+        [DataMember]
+        public List<UpgradeFile> FilePathList { get; set; }
+    }
+    
+    [DataContract(Name="UpgradeFile", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class UpgradeFile {
+        
+        [DataMember]
+        public string FileName { get; set; }
+        
+        [DataMember]
+        public int FileId { get; set; }
+        
+        [DataMember]
+        public string RelativePath { get; set; }
+    }
+    
+    [DataContract(Name="AppPoolInfo", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class AppPoolInfo {
+    }
+    
+    /// <summary>
+    /// The table handed to MakeTable, flat because the model's objects point back at each other:
+    /// the output type, the widths and heights in millimetres and the merged regions by index.
+    /// </summary>
+    [DataContract(Name="TableParamters", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class TableParamters {
+        
+        [DataMember]
+        public string FileType { get; set; }
+        
+        [DataMember]
+        public double TableWidth { get; set; }
+        
+        [DataMember]
+        public List<double> RowHeights { get; set; }
+        
+        [DataMember]
+        public List<double> ColumnWidths { get; set; }
+        
+        [DataMember]
+        public List<MergeRegion> MergeRegions { get; set; }
+    }
+    
+    [DataContract(Name="MergeRegion", Namespace="http://schemas.datacontract.org/2004/07/ElvoZa.QuickTableMaker.Server.CommonLib")]
+    public class MergeRegion {
+        
+        [DataMember]
+        public int StartRow { get; set; }
+        
+        [DataMember]
+        public int StartColumn { get; set; }
+        
+        [DataMember]
+        public int EndRow { get; set; }
+        
+        [DataMember]
+        public int EndColumn { get; set; }
+    }
+}
+
+namespace ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public class MakeTableClient : System.ServiceModel.ClientBase<global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.IMakeTable>, global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.IMakeTable {
+    public class MakeTableClient : System.ServiceModel.ClientBase<global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.IMakeTable>, global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.IMakeTable {
         
         public MakeTableClient() {
         }
@@ -122,15 +219,15 @@ namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
                 base(binding, remoteAddress) {
         }
         
-        public global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.UpgradeFilesInfo GetUpgradingDlls(int dateVersion) {
+        public global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.UpgradeFilesInfo GetUpgradingDlls(int dateVersion) {
             return base.Channel.GetUpgradingDlls(dateVersion);
         }
         
-        public System.IO.Stream MakeTable(global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.TableParamters tableParamter, string userName) {
+        public System.IO.Stream MakeTable(global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.TableParamters tableParamter, string userName) {
             return base.Channel.MakeTable(tableParamter, userName);
         }
         
-        public bool UserLogin(global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.UserToken userObj) {
+        public int UserLogin(global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.UserToken userObj) {
             return base.Channel.UserLogin(userObj);
         }
         
@@ -146,11 +243,11 @@ namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
             return base.Channel.ModifyPassword(userName, oldPwd, newPwd);
         }
         
-        public System.IO.Stream DownLoadFile(string filePath) {
-            return base.Channel.DownLoadFile(filePath);
+        public System.IO.Stream DownLoadFile(int fileId) {
+            return base.Channel.DownLoadFile(fileId);
         }
         
-        public global::ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService.SupportFileTypeInfo RenderSupportFileType(int versionInfo) {
+        public global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.SupportFileTypeInfo RenderSupportFileType(int versionInfo) {
             return base.Channel.RenderSupportFileType(versionInfo);
         }
         
@@ -168,6 +265,26 @@ namespace ElvoZa.QuickTableMaker.Client.UserRegister.TableMakeService {
         
         public int SendUserPwdEmail(string userName) {
             return base.Channel.SendUserPwdEmail(userName);
+        }
+        
+        public global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.AppPoolInfo GetWordAppPoolInfo() {
+            return base.Channel.GetWordAppPoolInfo();
+        }
+        
+        public global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.AppPoolInfo GetWPSAppPoolInfo() {
+            return base.Channel.GetWPSAppPoolInfo();
+        }
+        
+        public void ResetWordAppPool() {
+            base.Channel.ResetWordAppPool();
+        }
+        
+        public void ResetWPSAppPool() {
+            base.Channel.ResetWPSAppPool();
+        }
+        
+        public void UserFeedback(global::ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService.FeedbackInfo feedbackInfo) {
+            base.Channel.UserFeedback(feedbackInfo);
         }
     }
 }
