@@ -71,5 +71,15 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
             Assert.True(bTable.CheckLinkTypeValid(1, 1, CLinkType.LinkRight_H, 3, 3));
             Assert.True(bTable.CheckLinkTypeValid(1, 1, CLinkType.LinkDown_V, 3, 3));
         }
+
+        [Fact]
+        public void CheckLinkTypeValid_OnTheBottomRow_AllowsRight_RefusesRightDown()
+        {
+            CTableInfo table = Normal(3, 10, 10, 10);
+            BTable bTable = new BTable(table);
+
+            Assert.True(bTable.CheckLinkTypeValid(2, 1, CLinkType.LinkRight_H, 3, 3));
+            Assert.False(bTable.CheckLinkTypeValid(2, 1, CLinkType.LinkTopRight_H, 3, 3));
+        }
     }
 }

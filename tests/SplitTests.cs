@@ -67,6 +67,19 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
         }
 
         [Fact]
+        public void UndoSplitCellsColumn_InAbnormalTable_AfterTheFirstColumn_KeepsTheIndexes()
+        {
+            CTableInfo table = Abnormal(new[] { 20.0, 20, 20, 20 });
+            CCellInfo cell = Cell(table, 0, 2);
+            new BCell(cell).SplitCells_Column(2);
+
+            BBaseCell.CellFactory(cell).UndoSplitCells_Column(2);
+
+            Assert.Equal(new[] { 0, 1, 2, 3 }, Indexes(table.RowList[0]));
+            Assert.Equal(new[] { 20.0, 20, 20, 20 }, Widths(table.RowList[0]));
+        }
+
+        [Fact]
         public void SplitCellsRow_InNormalTable_SplitsTheRow_AndLinksTheOtherCellsDown()
         {
             CTableInfo table = Normal(2, 30, 30);

@@ -41,6 +41,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                 tableInf_New.CharacterCount = _TableInf.CharacterCount;
                 tableInf_New.IsAccurcy = _TableInf.IsAccurcy;
+                tableInf_New.IsNormal = _TableInf.IsNormal;
                 tableInf_New.Name = _TableInf.Name;
                 tableInf_New.Type = _TableInf.Type;
                 tableInf_New.Width_Phsycal = _TableInf.Width_Phsycal;

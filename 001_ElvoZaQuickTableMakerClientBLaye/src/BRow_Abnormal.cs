@@ -98,8 +98,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
         /// <summary>
         /// Widens the first cell of cellList to the right edge of the last one and removes the
-        /// rest. cellList must be non-empty, in row order, and start at the row's first cell,
-        /// because the reindex loop below starts at position cellList.Count.
+        /// rest. cellList must be non-empty, in row order, and next to each other in the row.
         /// </summary>
         public override void CombineCellsToOne(List<CCellInfo> cellList)
         {
@@ -122,7 +121,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 int columnIndex = cellList.Count - 1;
 
                 // Cells after the combined span move left by the number of cells removed.
-                for (int j = cellList.Count; j < _RowObj.CellsList.Count; j++)
+                for (int j = firstCell.ColumnIndex + cellList.Count; j < _RowObj.CellsList.Count; j++)
                 {
                     _RowObj.CellsList[j].ColumnIndex -= columnIndex;
                 }

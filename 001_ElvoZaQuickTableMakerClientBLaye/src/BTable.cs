@@ -995,7 +995,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 {
                     return false;
                 }
-                else if ((rowIndex == (rowCount - 1)) && ((linkType == CLinkType.LinkDown_V) || (linkType == CLinkType.LinkTopLeft_H) || (linkType == CLinkType.LinkRight_H)))
+                else if ((rowIndex == (rowCount - 1)) && ((linkType == CLinkType.LinkDown_V) || (linkType == CLinkType.LinkTopLeft_H) || (linkType == CLinkType.LinkTopRight_H)))
                 {
                     return false;
                 }

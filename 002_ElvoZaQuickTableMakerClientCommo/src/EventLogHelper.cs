@@ -21,7 +21,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
         /// </summary>
         static EventLogHelper()
         {
-            if (!EventLog.SourceExists(Source) && EventlogFlag)
+            if (EventlogFlag && !EventLog.SourceExists(Source))
             {
                 //create log based on the unique key
                 EventLog.CreateEventSource(Source, Log);
