@@ -551,6 +551,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 List<CLinkType> linkType = new List<CLinkType>();
                 linkType.Add(link);
                 opera.LinkCells.Add(_CellObj, linkType);
+                _MainWindowFrm._UndoMager.AddDo(opera);
                 _MainWindowFrm.DrawWholeTable(_MainWindowFrm._TableParm);
 
 

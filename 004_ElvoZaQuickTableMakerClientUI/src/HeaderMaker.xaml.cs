@@ -609,7 +609,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
       canHeader.Children.Remove(topPath);
       removedPaths.Add(nextKeyIndex, topPath);
 
-      int nextColumnIndex = j + 1;
+      int nextColumnIndex = j - 1;
       string nextNextKeyIndex = i + "_" + nextColumnIndex;
       Path rightPath = this._DicHeaderPath[nextNextKeyIndex].RightPath;
       canHeader.Children.Remove(rightPath);

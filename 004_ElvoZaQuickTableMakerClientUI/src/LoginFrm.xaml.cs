@@ -72,7 +72,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 bgWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_RunWorkerCompleted);
                 bgWorker.RunWorkerAsync(user);
 
-                e.Handled = true;
+                // Auto-login and the Enter key call this handler with no event arguments.
+                if (e != null) e.Handled = true;
             }
             catch (Exception ex)
             {

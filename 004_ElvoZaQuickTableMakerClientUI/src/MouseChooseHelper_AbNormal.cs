@@ -86,6 +86,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     if (CheckWidthInfoSame(cellObj, _DownCellObj) == true)
                     {
                         _RowIndexColumnIndexDic.Add(cellObj.RowIndex, new List<int> { cellObj.ColumnIndex });
+                        _LastRowIndex = cellObj.RowIndex;
                         // The new row's cell joins the current column sequence, keeping one cell
                         // per row in each sequence.
                         _VerticalSeqCellListDic[_MaxSequenceId].Add(new CellIndex
@@ -259,9 +260,18 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 {
                     _VerticalSeqCellListDic.Remove(_MaxSequenceId);//移除最大列序
                     _MaxSequenceId--;
+                    // Each row's newest column belongs to the dropped sequence.
+                    foreach (List<int> columnIndexs in _RowIndexColumnIndexDic.Values)
+                    {
+                        columnIndexs.RemoveAt(columnIndexs.Count - 1);
+                    }
                 }
                 else
                 {
+                    foreach (List<CellIndex> cellList in _VerticalSeqCellListDic.Values)
+                    {
+                        cellList.RemoveAll(cellIndex => cellIndex.RowIndex == _LastRowIndex);
+                    }
                     _RowIndexColumnIndexDic.Remove(_LastRowIndex);//移除最后选中的行
                     //更新：最后选中的行
                     _LastRowIndex = cellObj.RowIndex;

@@ -62,7 +62,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI {
 
                 // Any empty shortcut aborts the whole region, and none of the keys below are
                 // stored.
-                if (string.IsNullOrEmpty(leftDown) || string.IsNullOrEmpty(right) || string.IsNullOrEmpty(normal)
+                if (string.IsNullOrEmpty(leftDown) || string.IsNullOrEmpty(rightDown) || string.IsNullOrEmpty(right) || string.IsNullOrEmpty(normal)
                     || string.IsNullOrEmpty(down) || string.IsNullOrEmpty(left)) {
                     MessageBox.Show("快捷键不能为空.");
                     return;
@@ -79,7 +79,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI {
 
                 #region 修改Email
                 string email = this.txb_Email.Text.Trim();
-                if (!string.IsNullOrEmpty(email) || email != _OldEmail) {
+                if (!string.IsNullOrEmpty(email) && email != _OldEmail) {
                     BLayer.BUser.ModifyEmail(email, this._UserObj.UserName);
                 }
                 #endregion
