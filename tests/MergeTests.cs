@@ -39,6 +39,35 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
         }
 
         [Fact]
+        public void LinkCells_JoinsASelectedBlockIntoOneRegion()
+        {
+            CTableInfo table = Normal(3, 10, 10, 10);
+            List<CCellInfo> selection = new List<CCellInfo> { Cell(table, 1, 1), Cell(table, 1, 2), Cell(table, 2, 1), Cell(table, 2, 2) };
+
+            Dictionary<CCellInfo, List<CLinkType>> added = new BTable(table).LinkCells(selection);
+
+            Assert.Equal(new[] { CLinkType.RightLink, CLinkType.DownLink }, added[Cell(table, 1, 1)].ToArray());
+            Assert.Equal(new[] { CLinkType.DownLink }, added[Cell(table, 1, 2)].ToArray());
+            Assert.Equal(new[] { CLinkType.RightLink }, added[Cell(table, 2, 1)].ToArray());
+            Assert.False(added.ContainsKey(Cell(table, 2, 2)));
+            Assert.Equal(new[] { "(1,1)-(2,2)" }, new BTable(table).MergeLinkedCell().Select(Region));
+            Assert.Empty(new BTable(table).LinkCells(selection));
+        }
+
+        [Fact]
+        public void LinkCells_InAbnormalRows_LinksDownOnlyToTheCellOfTheSameWidth()
+        {
+            CTableInfo table = Abnormal(new[] { 20.0, 40 }, new[] { 20.0, 10, 30 });
+            List<CCellInfo> selection = new List<CCellInfo> { Cell(table, 0, 0), Cell(table, 0, 1), Cell(table, 1, 0), Cell(table, 1, 1) };
+
+            Dictionary<CCellInfo, List<CLinkType>> added = new BTable(table).LinkCells(selection);
+
+            Assert.Equal(new[] { CLinkType.RightLink, CLinkType.DownLink }, added[Cell(table, 0, 0)].ToArray());
+            Assert.False(added.ContainsKey(Cell(table, 0, 1)));
+            Assert.Equal(new[] { CLinkType.RightLink }, added[Cell(table, 1, 0)].ToArray());
+        }
+
+        [Fact]
         public void CheckMergeCellStandarize_ReportsClashingMerges()
         {
             CTableInfo table = Normal(3, 10, 10, 10);

@@ -1221,6 +1221,44 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         }
 
         /// <summary>
+        /// Links a selection into one region: each selected cell to its right neighbour and to the
+        /// cell below it when that cell is selected too. Returns the links added, by cell.
+        /// </summary>
+        public Dictionary<CCellInfo, List<CLinkType>> LinkCells(List<CCellInfo> cellList)
+        {
+            Dictionary<CCellInfo, List<CLinkType>> dic = new Dictionary<CCellInfo, List<CLinkType>>();
+            foreach (CCellInfo cellObj in cellList)
+            {
+                BCell cellObjb = new BCell(cellObj);
+                List<CLinkType> linkTypes = new List<CLinkType>();
+
+                if (!cellObjb.IsRightLink && cellList.Contains(cellObjb.NextCell))
+                {
+                    linkTypes.Add(CLinkType.RightLink);
+                }
+
+                // The cell below is found the way AddLinker finds it, by physical width and edge.
+                CRowInfo nextRow = new BRow(cellObj.Row).NextRow;
+                if (!cellObjb.IsDownLink && nextRow != null
+                    && cellList.Contains(new BRow(nextRow).GetCellInRow_Phy(cellObj.Width_Physical, cellObj.CellWidthTo_Physical)))
+                {
+                    linkTypes.Add(CLinkType.DownLink);
+                }
+
+                foreach (CLinkType linkType in linkTypes)
+                {
+                    cellObjb.AddLinker(linkType);
+                }
+                if (linkTypes.Count != 0)
+                {
+                    dic.Add(cellObj, linkTypes);
+                }
+            }
+
+            return dic;
+        }
+
+        /// <summary>
         /// 插入新行(Normal)
         /// </summary>
         /// <param name="newRowObj">插入行对象</param>
