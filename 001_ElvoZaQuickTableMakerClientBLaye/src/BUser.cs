@@ -22,6 +22,17 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         }
 
         /// <summary>
+        /// Ends the login of the current user on the service.
+        /// </summary>
+        public static void UserLogOff()
+        {
+            using (MakeTableClient client = new MakeTableClient())
+            {
+                client.UserLogOff(_UserName);
+            }
+        }
+
+        /// <summary>
         /// 返回：<br/>
         /// 0:Unknown exception.<br/>
         /// 1:Account is valid.<br/>
