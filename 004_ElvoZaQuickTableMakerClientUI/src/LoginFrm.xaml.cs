@@ -7,6 +7,7 @@ using System.Windows.Shapes;
 using System.ComponentModel;
 using System.IO;
 using ElvoZa.QuickTableMaker.Client.CommonLib;
+using TableMakerService = ElvoZa.QuickTableMaker.Client.CommonLib.TableMakerService;
 
 namespace ElvoZa.QuickTableMaker.Client.UI
 {

@@ -1,7 +1,6 @@
 using ElvoZa.QuickTableMaker.Client.CommonLib;
 using ElvoZa.QuickTableMaker.Client.BLayer;
 using System;
-using ElvoZa.QuickTableMaker.Client.BLayer.Util;
 namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage
 {
     public class Undo_AddColumn : UndoBase
