@@ -104,10 +104,6 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             {
                 _HeartbeatTimer.Dispose();
             }
-            if (_cellFrm != null)
-            {
-                _cellFrm.Close();
-            }
             try
             {
                 BUser.UserLogOff();
@@ -185,7 +181,6 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             if (_cellFrm != null)
             {
                 _cellFrm.Close();
-                _cellFrm = null;
             }
 
             txb_TableWidth_Header.Text = "";
@@ -922,8 +917,11 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             {
                 _cellFrm.Close();
             }
-            _cellFrm = new CellInfoFrm(cellObj, this) { Owner = this };
-            _cellFrm.UpdateTableInfoEvent += ReloadTableInfo;
+            CellInfoFrm cellFrm = new CellInfoFrm(cellObj, this) { Owner = this };
+            cellFrm.UpdateTableInfoEvent += ReloadTableInfo;
+            // The dialog closes itself after most changes; whichever way it closes, it is gone.
+            cellFrm.Closed += (sender, e) => { if (_cellFrm == cellFrm) _cellFrm = null; };
+            _cellFrm = cellFrm;
             _cellFrm.Show();
         }
         #endregion
