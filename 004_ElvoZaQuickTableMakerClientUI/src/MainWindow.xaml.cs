@@ -273,7 +273,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             return _MetriceHelper.ConvertMMToPix(mm);
         }
 
-        private string RowLabel(int rowIndex)
+        internal string RowLabel(int rowIndex)
         {
             return _IsAccuracy ? string.Format("第{0}行高至", rowIndex + 1) : string.Format("第{0}行高字数", rowIndex + 1);
         }

@@ -36,7 +36,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage
                 else
                 {
                     mainWindow._RowIndex = rowIndex;
-                    mainWindow.Lbl_Row.Text = mainWindow._IsAccuracy ? string.Format("第{0}行高至", rowIndex + 1) : string.Format("第{0}行高字数", rowIndex + 1);
+                    mainWindow.Lbl_Row.Text = mainWindow.RowLabel(rowIndex);
                     mainWindow.Lbl_Cell.Foreground = new SolidColorBrush(Colors.Gray);
                     mainWindow.txb_CellWidth.IsEnabled = false;
                     mainWindow.img_Row_Abnormal.Visibility = System.Windows.Visibility.Hidden;
