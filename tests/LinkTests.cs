@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ElvoZa.QuickTableMaker.Client.BLayer;
 using ElvoZa.QuickTableMaker.Client.CommonLib;
 using Xunit;
@@ -14,8 +15,9 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
             CCellInfo left = Cell(table, 0, 0);
             CCellInfo right = Cell(table, 0, 1);
 
-            new BCell(left).AddLinker(CLinkType.RightLink);
+            List<CLinkCell> added = new BCell(left).AddLinker(CLinkType.RightLink);
 
+            Assert.Equal(table.LinkCellList, added);
             CLinkCell own = Assert.Single(left.LinkList);
             CLinkCell partner = Assert.Single(right.LinkList);
             Assert.Equal(CLinkType.RightLink, own.Type);

@@ -235,6 +235,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 currentRow.Table.LinkCellList.Add(pairedCellObj);
                 currentRow.Table.LinkCellList.Add(LinkCellObj);
 
+                linkCellObjs.Add(pairedCellObj);
+                linkCellObjs.Add(LinkCellObj);
+
                 return linkCellObjs;
             }
             catch (Exception e)
