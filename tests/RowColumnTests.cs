@@ -76,6 +76,17 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
         }
 
         [Fact]
+        public void ValidateHeightToAndWidthTo_InATableOfOneRowAndColumn_TakeAnyPositiveValue()
+        {
+            CTableInfo table = Normal(1, 30);
+
+            Assert.True(new BRow(table.RowList[0]).ValidateHeightTo(15));
+            Assert.False(new BRow(table.RowList[0]).ValidateHeightTo(0));
+            Assert.True(new BColumn(table.ColumnList[0]).ValidateWidthTo(40));
+            Assert.False(new BColumn(table.ColumnList[0]).ValidateWidthTo(0));
+        }
+
+        [Fact]
         public void AddColumn_ThenDeleteIt_RestoresTheColumnsAndTableWidth()
         {
             CTableInfo table = Normal(2, 30, 30);

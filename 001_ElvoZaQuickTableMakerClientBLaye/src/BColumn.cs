@@ -494,10 +494,10 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             }
             int curIndex = _ColumnObj.Index;
             // Requires the new right edge to lie strictly between the previous and next columns'
-            // edges. A single-column table passes IsLastColumn, and then PreviousColumn is null.
+            // edges. The only column of a table has neither, so any positive width is valid.
             if (IsLastColumn)
             {
-                if (width > PreviousColumn.WidthTo_Phy)
+                if (IsFirstColumn || width > PreviousColumn.WidthTo_Phy)
                 {
                     return true;
                 }

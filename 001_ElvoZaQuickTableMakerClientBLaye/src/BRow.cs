@@ -294,9 +294,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             }
             if (this.IsLastRow)
             {
-                // PreviousRow is null for a table with one row, so this line would throw in that
-                // case.
-                if (heightTo > PreviousRow.RowTo_Physical)
+                // The only row of a table has no previous row, so any positive height is valid.
+                if (this.IsFirstRow || heightTo > PreviousRow.RowTo_Physical)
                 {
                     return true;
                 }
