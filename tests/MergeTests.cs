@@ -39,6 +39,19 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
         }
 
         [Fact]
+        public void MergeLinkedCell_KeepsOneOfTwoSameRegions()
+        {
+            CTableInfo table = Normal(2, 10, 10);
+            table.MergeCellsList.Add(new CMergeCells { StartCell = Cell(table, 0, 0), EndCell = Cell(table, 1, 1) });
+            Link(table, 0, 0, CLinkType.RightLink);
+            Link(table, 1, 0, CLinkType.RightLink);
+            Link(table, 0, 0, CLinkType.DownLink);
+            Link(table, 0, 1, CLinkType.DownLink);
+
+            Assert.Equal(new[] { "(0,0)-(1,1)" }, new BTable(table).MergeLinkedCell().Select(Region));
+        }
+
+        [Fact]
         public void LinkCells_JoinsASelectedBlockIntoOneRegion()
         {
             CTableInfo table = Normal(3, 10, 10, 10);
@@ -105,6 +118,7 @@ namespace ElvoZa.QuickTableMaker.Client.Tests
             new BTable(table).ConvertUnNormalToTwoversion();
 
             Assert.Equal(new[] { 30.0, 10, 20 }, table.ColumnList.Select(c => c.Width_Phy));
+            Assert.All(table.ColumnList, column => Assert.Equal(new[] { 0, 1 }, column.CellsList.Select(c => c.RowIndex)));
             Assert.All(table.RowList, row => Assert.Equal(new[] { 0, 1, 2 }, row.CellsList.Select(c => c.ColumnIndex)));
             Assert.Empty(table.LinkCellList);
             Assert.Equal(new[] { "(0,0)-(1,0)", "(0,1)-(0,2)" },

@@ -216,8 +216,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
         /// <summary>
         /// Removes every region that lies inside another region's row and column range, with each
-        /// corner taken in either order. Two identical regions contain each other, so both copies
-        /// are removed.
+        /// corner taken in either order. Of two identical regions, the later one is kept.
         /// </summary>
         private void RemoveDuplicateMergeCells(List<CMergeCells> meregeCellList)
         {
@@ -240,7 +239,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 foreach (CMergeCells cm2 in meregeCellList)
                 {
                     // The positions i and j are compared, not references. The same object added
-                    // twice is therefore treated as two entries and removed.
+                    // twice is therefore treated as two entries, and one of them is kept.
                     if (i == j)
                     {
                         j++;
@@ -256,8 +255,10 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     int biggestRowIndex2 = (endRowIndex2 >= startRowIndex2) ? endRowIndex2 : startRowIndex2;
                     int smallestColumnIndex2 = (startColumnIndex2 <= endColumnIndex2) ? startColumnIndex2 : endColumnIndex2;
                     int biggestColumnIndex2 = (endColumnIndex2 >= startColumnIndex2) ? endColumnIndex2 : startColumnIndex2;
+                    // A region already marked for removal removes no other, so one of two identical
+                    // regions stays.
                     if (smallestColumnIndex2 <= smallestColumnIndex && biggestColumnIndex2 >= biggestColumnIndex &&
-                        smallestRowIndex2 <= smallestRowIndex && biggestRowIndex2 >= biggestRowIndex)
+                        smallestRowIndex2 <= smallestRowIndex && biggestRowIndex2 >= biggestRowIndex && !removeCellList.Contains(cm2))
                     {
                         if (!removeCellList.Contains(cm))
                         {
@@ -1192,6 +1193,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     Width_Point = cellObj.Width_Point,
                     Index = i,
                     Table = _TableInf,
+                    CellsList = cellList,
                 };
                 _TableInf.ColumnList.Add(colObj);
             }
