@@ -213,9 +213,10 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             {
                 int value = 20;
                 string valueInConfig = ConfigurationManager.AppSettings[RevertStepCount];
-                // TryParse overwrites value with 0 on failure, so a missing or bad key gives 0,
-                // not the 20 set above.
-                int.TryParse(valueInConfig, out value);
+                if (!int.TryParse(valueInConfig, out value))
+                {
+                    value = 20;
+                }
                 return value;
             }
         }
@@ -283,9 +284,10 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 if (ConfigurationManager.AppSettings[HeartbeatInterval] != null)
                 {
                     string valueInConfig = ConfigurationManager.AppSettings[HeartbeatInterval].ToString();
-                    // As with RevertStepCountValue, a present but non-numeric value gives 0 rather
-                    // than 60. Only an absent key keeps the 60.
-                    int.TryParse(valueInConfig , out value);
+                    if (!int.TryParse(valueInConfig , out value))
+                    {
+                        value = 60;
+                    }
                 }
                 return value;
             }
