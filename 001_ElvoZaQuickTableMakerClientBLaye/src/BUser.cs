@@ -16,9 +16,11 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
     
         public static void SendHeartbeat()
         {
-            MakeTableClient client = new MakeTableClient();
-            // The client is never closed here, and exceptions from the call reach the caller.
-            client.Heatbeat(_UserName);
+            // Exceptions from the call reach the caller.
+            using (MakeTableClient client = new MakeTableClient())
+            {
+                client.Heatbeat(_UserName);
+            }
         }
 
         /// <summary>
