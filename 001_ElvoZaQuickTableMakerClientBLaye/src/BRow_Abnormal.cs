@@ -133,9 +133,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             }
             catch (Exception ex)
             {
-                // Errors are traced and not rethrown, so a failure can leave the row partly
-                // changed.
                 BUtility.TraceError(ex);
+                throw;
             }
         }
     }
