@@ -321,7 +321,10 @@ namespace ElvoZa.QuickTableMaker.Client.Start
             {
                 string checkTime = GetNodeValue(LastVersionCheckTime);
                 DateTime dateTime = DateTime.Now.Subtract(new TimeSpan(1, 0, 0, 0));//初始化
-                DateTime.TryParse(checkTime, out dateTime);
+                if (!DateTime.TryParse(checkTime, out dateTime))
+                {
+                    dateTime = DateTime.Now.Subtract(new TimeSpan(1, 0, 0, 0));
+                }
                 return dateTime;
             }
             set
