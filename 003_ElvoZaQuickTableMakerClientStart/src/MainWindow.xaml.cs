@@ -97,7 +97,10 @@ namespace ElvoZa.QuickTableMaker.Client.Start
                 makerClient = new MakeTableClient();
                 string currentVersion = ConfigureManager.VersionValue;
                 int version = 1000;
-                int.TryParse(currentVersion, out version);
+                if (!int.TryParse(currentVersion, out version))
+                {
+                    version = 1000;
+                }
                 TraceHelper.TraceInform(string.Format("get local version is '{0}'", version));
                 upgradFiles = makerClient.GetUpgradingDlls(version);
                 if (upgradFiles == null || upgradFiles.FilePathList == null || upgradFiles.FilePathList.Count == 0)
@@ -111,8 +114,10 @@ namespace ElvoZa.QuickTableMaker.Client.Start
                 Guid guid = Guid.NewGuid();
                 directoryName = guid.ToString() + "_" + upgradFiles.Version;
                 Directory.CreateDirectory(directoryName);
-                string arg = e.Argument.ToString();
+                // The files go to the temporary directory first; UpdateLocalFile copies them over.
+                string arg = System.IO.Path.GetFullPath(directoryName);
                 int currentIndex = 1;
+                makerClient.Close();
                 makerClient = new MakeTableClient();
                 foreach (UpgradeFile item in upgradFiles.FilePathList)
                 {
