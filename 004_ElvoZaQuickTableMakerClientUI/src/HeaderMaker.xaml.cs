@@ -385,6 +385,11 @@ namespace ElvoZa.QuickTableMaker.Client.UI
           case CLinkType.RightDown:
             RightDownMerge(rowAndColumn);
             break;
+          case CLinkType.Normal:
+            // No line is removed, but the entry still gets a record so that undo steps back one
+            // cell for it like for every other entry.
+            this.AddOpertionInfo(columnIndex, rowIndex, CLinkType.Normal, new Dictionary<string, Path>());
+            break;
 
         }
 
