@@ -837,10 +837,17 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         int previousRowIndex = 0;
         int previousColumnIndex = 0;
 
-        // The previous cell is derived from the current focus, not from the record. It steps one
-        // column left, or wraps to the last column of the row below. Example: with 5 columns,
-        // focus at row 2, column 0 gives row 3, column 4.
+        // The previous cell is derived from the current focus. It steps one column left, or wraps
+        // to the last column of the row below. Example: with 5 columns, focus at row 2, column 0
+        // gives row 3, column 4.
         GetPerviousRowColumnIndex(out previousRowIndex, out previousColumnIndex);
+        // After the final cell (row 0, last column) focus does not advance, so the record's own
+        // cell is the one to revert.
+        if (rowIndex == _CurrentFocusRowIndex && columnIndex == _CurrentFocusColumnIndex)
+        {
+          previousRowIndex = rowIndex;
+          previousColumnIndex = columnIndex;
+        }
 
         string lastTextBoxKey = string.Format(_TxbName, previousRowIndex, previousColumnIndex);
 
