@@ -768,9 +768,10 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         }
 
         BTable table = new BTable(this._MainFrm._TableParm);
-        // The main table's links are cleared and the grid is rebuilt. The undo history is left as
-        // is.
+        // The main table's links are cleared and the grid is rebuilt. The undo history goes too,
+        // since its lines belong to the old grid.
         table.ClearAllLinkCell();
+        _OperatQueue.Clear();
         this._MainFrm.DrawWholeTable(this._MainFrm._TableParm);
         this.DrawTable();
 
@@ -826,8 +827,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
           convertPath = info.RemovedPaths[pathKey];
           // A path may already be back on the canvas, and adding a child that is already present
-          // would throw. This applies when DrawTable has rebuilt the canvas or two records share
-          // the same line object.
+          // would throw. This applies when two records share the same line object.
           if (!canHeader.Children.Contains(convertPath))
           {
             canHeader.Children.Add(convertPath);
