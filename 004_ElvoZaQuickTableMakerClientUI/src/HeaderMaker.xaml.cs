@@ -352,7 +352,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
          CLinkType linkType = this.RenderLinkType(content);
         BTable table = new BTable(_MainFrm._TableParm);
         // The rule check runs before any line is removed. Because of this, the merge methods can
-        // index neighbouring cells (row+1, column+1) without their own bounds checks.
+        // index neighbouring cells (row+1, column-1, column+1) without their own bounds checks.
         bool isValid = table.CheckLinkTypeValid(rowIndex, columnIndex, linkType, _RowCount, _ColumnCount);
 
         if (!isValid)
@@ -499,7 +499,17 @@ namespace ElvoZa.QuickTableMaker.Client.UI
     {
 
       Dictionary<string, Path> removedPaths = new Dictionary<string, Path>();
-      // No border line is removed for a left link, so the undo record has no paths to restore.
+      //2.删除当前左侧线
+      Path leftPath = this._DicHeaderPath[keyIndexStr].LeftPath;
+      canHeader.Children.Remove(leftPath);
+      removedPaths.Add(keyIndexStr, leftPath);
+      //3.删除相邻单元格右侧线
+      int nextColumnIndex = columnIndex - 1;
+      string nextKeyIndex = rowIndex + "_" + nextColumnIndex;
+      Path rightPath = this._DicHeaderPath[nextKeyIndex].RightPath;
+      canHeader.Children.Remove(rightPath);
+      removedPaths.Add(nextKeyIndex, rightPath);
+
       this.AddOpertionInfo(columnIndex, rowIndex, CLinkType.Left, removedPaths);
 
       CCellInfo cell = this._MainFrm._TableParm.Cell(columnIndex, rowIndex);
