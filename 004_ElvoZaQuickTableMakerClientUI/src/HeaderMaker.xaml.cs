@@ -826,7 +826,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
 
         foreach (CLinkCell cell in linkCells)
         {
-          _MainFrm._TableParm.LinkCellList.Remove(cell);
+          new BLinkCell(cell).DeleteLinkCell();
         }
 
         _MainFrm.DrawWholeTable(_MainFrm._TableParm);
