@@ -100,6 +100,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             catch (Exception ex)
             {
                 Utility.ClientErrorHandler(ex.Message);
+                // Reported as a failed connection, as ValidateUser does, so the completion handler
+                // enables the form again for a retry.
+                e.Result = new object[] { 4, e.Argument };
             }
         }
 
