@@ -137,10 +137,12 @@ namespace ElvoZa.QuickTableMaker.Client.UI {
                     this.psb_New.Focus();
                     return;
                 }
-                CommonLib.TableMakerService.MakeTableClient client = new CommonLib.TableMakerService.MakeTableClient();
-                // confirm equals newPwd at this point, since the check above returned on any
-                // mismatch.
-                string val = client.ModifyPassword(this._UserObj.UserName, oldPwd, confirm);
+                string val;
+                using (CommonLib.TableMakerService.MakeTableClient client = new CommonLib.TableMakerService.MakeTableClient()) {
+                    // confirm equals newPwd at this point, since the check above returned on any
+                    // mismatch.
+                    val = client.ModifyPassword(this._UserObj.UserName, oldPwd, confirm);
+                }
                 // A null or empty reply means success. Any other text is the service's own
                 // message, shown as is.
                 if (string.IsNullOrEmpty(val)) {
