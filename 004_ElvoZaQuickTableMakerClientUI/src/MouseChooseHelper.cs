@@ -271,17 +271,16 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 int rowfristIndex = v3 < v4 ? v3 : v4;
                 int rowlastIndex = v3 < v4 ? v4 : v3; 
                 // Cells between the last recorded column v2 and the new column, excluding v2, for
-                // every selected row. With v2=3 and a new column of 5 the range is 4..5. With a
-                // new column of 1 it is 1..2.
+                // every selected row, walked outward from v2 so the new column is recorded last.
+                // With v2=3 and a new column of 5 they are 4,5. With a new column of 1, 2,1.
                 if (moveDirection == CellMoveDirection.Horizen)
                 {
                     int cellColumnIndex = cellObj.ColumnIndex;
                     //横向走,则增加的每一行的cell1
                     for (int j = rowfristIndex; j <= rowlastIndex; j++)
                     {
-                        int temp1 = cellColumnIndex > v2 ? v2 + 1 : cellColumnIndex;
-                        int temp2 = cellColumnIndex <= v2 ? v2 - 1 : cellColumnIndex;
-                        for (int i = temp1; i <= temp2; i++)
+                        int step = cellColumnIndex > v2 ? 1 : -1;
+                        for (int i = v2 + step; i != cellColumnIndex + step; i += step)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[i];
                             deleteList.Add(cell);
@@ -291,14 +290,13 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 else if (moveDirection == CellMoveDirection.Vertical)
                 {
                     // Same rule for rows against the last recorded row v4. With v4=2 and a new row
-                    // of 4 the range is 3..4.
+                    // of 4 they are 3,4. With a new row of 0, 1,0.
                     int rowIndex = cellObj.RowIndex;
                     //纵向走,则增加的每一列的cell
                     for (int j = colfristIndex; j <= collastIndex; j++)
                     {
-                        int temp1 = rowIndex < v4 ? rowIndex : v4 + 1;
-                        int temp2 = rowIndex >= v4 ? rowIndex : v4 - 1;
-                        for (int i = temp1; i <= temp2; i++)
+                        int step = rowIndex > v4 ? 1 : -1;
+                        for (int i = v4 + step; i != rowIndex + step; i += step)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[i].CellsList[j];
                             deleteList.Add(cell);
