@@ -305,23 +305,31 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 }
                 else
                 {
-                    // The new row over the column span widened to the new column, plus the new
-                    // column over the current row span. For example, columns 1..2, rows 1..2 and a
-                    // new cell at (3,3) give row 3 across columns 1..3 plus column 3 across rows
-                    // 1..2.
+                    // The new columns, walked outward from v2, over the current row span, plus the
+                    // new rows, walked outward from v4, over the column span widened to the new
+                    // column. For example, columns 1..2, rows 1..2 and a new cell at (4,4) give
+                    // columns 3,4 across rows 1..2 plus rows 3,4 across columns 1..4.
                     int CellColumnIndex = cellObj.ColumnIndex;
                     int rowIndex = cellObj.RowIndex;
                     colfristIndex = colfristIndex < CellColumnIndex ? colfristIndex : CellColumnIndex;
                     collastIndex = collastIndex > CellColumnIndex ? collastIndex : CellColumnIndex;
-                    for (int j = colfristIndex; j <= collastIndex; j++)
-                    {
-                        CCellInfo cell = _MainFrm._TableParm.RowList[rowIndex].CellsList[j];
-                        deleteList.Add(cell);
-                    }
+                    int columnStep = CellColumnIndex > v2 ? 1 : -1;
+                    int rowStep = rowIndex > v4 ? 1 : -1;
                     for (int j = rowfristIndex; j <= rowlastIndex; j++)
                     {
-                        CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[CellColumnIndex];
-                        deleteList.Add(cell);
+                        for (int i = v2 + columnStep; i != CellColumnIndex + columnStep; i += columnStep)
+                        {
+                            CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[i];
+                            deleteList.Add(cell);
+                        }
+                    }
+                    for (int i = v4 + rowStep; i != rowIndex + rowStep; i += rowStep)
+                    {
+                        for (int j = colfristIndex; j <= collastIndex; j++)
+                        {
+                            CCellInfo cell = _MainFrm._TableParm.RowList[i].CellsList[j];
+                            deleteList.Add(cell);
+                        }
                     }
                 }
                 return deleteList;
