@@ -398,9 +398,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             }
             else
             {
-                // For Both, the row and the column must both be new. Otherwise the move counts as
-                // a retreat.
-                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex) && !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
+                // For Both, a new row or a new column is enough: the selection grows that way.
+                // Only when both are already recorded does the move count as a retreat.
+                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex) || !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
             }
             return flag;
         }
