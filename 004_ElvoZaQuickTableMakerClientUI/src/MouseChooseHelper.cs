@@ -123,8 +123,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         }
         /// <summary>
         /// Forward means the new cell's index is not recorded yet: new cells are painted and their
-        /// indexes appended. Otherwise the outer row or column is unpainted and its last entry
-        /// dropped. Exceptions are only traced, so the lists can be left partly updated.
+        /// indexes appended. Otherwise the rows or columns recorded after the new cell's are
+        /// unpainted and their entries dropped. Exceptions are only traced, so the lists can be
+        /// left partly updated.
         /// </summary>
         protected virtual void MoveToCell(CCellInfo cellObj)
         {
@@ -139,8 +140,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     {
                         CCellInfo cellObj_Move = cell;
                         _MainFrm.DrawBackground(cellObj_Move, false);
-                        // The Contains checks keep every index unique. That lets a retreat remove
-                        // exactly one step.
+                        // The Contains checks keep every index unique. That lets a retreat find
+                        // the new cell's index and cut the list there.
                         if (!_HorozCellsColumnIndex.Contains(cellObj_Move.ColumnIndex))
                         {
                             _HorozCellsColumnIndex.Add(cellObj_Move.ColumnIndex);
@@ -161,18 +162,17 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     }
                     if (MoveDirection == CellMoveDirection.Horizen)
                     {
-                        // Remove drops the first entry equal to this value. Because entries are
-                        // unique, that is the last entry.
-                        _HorozCellsColumnIndex.Remove(_HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1]);
+                        // Keeps the entries up to the new cell's column, which is recorded once.
+                        _HorozCellsColumnIndex = _HorozCellsColumnIndex.GetRange(0, _HorozCellsColumnIndex.IndexOf(cellObj.ColumnIndex) + 1);
                     }
                     else if (MoveDirection == CellMoveDirection.Vertical)
                     {
-                        _VerticalCellsRowIndex.Remove(_VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1]);
+                        _VerticalCellsRowIndex = _VerticalCellsRowIndex.GetRange(0, _VerticalCellsRowIndex.IndexOf(cellObj.RowIndex) + 1);
                     }
                     else
                     {
-                        _HorozCellsColumnIndex.Remove(_HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1]);
-                        _VerticalCellsRowIndex.Remove(_VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1]);
+                        _HorozCellsColumnIndex = _HorozCellsColumnIndex.GetRange(0, _HorozCellsColumnIndex.IndexOf(cellObj.ColumnIndex) + 1);
+                        _VerticalCellsRowIndex = _VerticalCellsRowIndex.GetRange(0, _VerticalCellsRowIndex.IndexOf(cellObj.RowIndex) + 1);
                     }
                 }
             }
@@ -182,8 +182,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             }
         }
         /// <summary>
-        /// Returns the cells on the current outer edge: the last recorded column across all
-        /// selected rows, and/or the last recorded row across all selected columns.
+        /// Returns the cells beyond the new cell: every column recorded after its column across
+        /// all selected rows, and/or every row recorded after its row across all selected columns.
         /// </summary>
         protected virtual List<CCellInfo> GetDeleteCells(CellMoveDirection moveDirection,CCellInfo cellObj)
         {
@@ -206,11 +206,13 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     Utility.TraceError("GetDeleteCells.Ishorz is true,however startColumnIndex == endColumnIndex");
                 } 
                 int cellIndex_First = cellObj.ColumnIndex;
-                int cellColumnIndex_Last = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
                 for (int j = rowfristIndex; j <= rowlastIndex; j++)
                 {
-                    var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
-                    deleteList.Add(cell);
+                    foreach (int cellColumnIndex_Last in _HorozCellsColumnIndex.Skip(_HorozCellsColumnIndex.IndexOf(cellIndex_First) + 1))
+                    {
+                        var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
+                        deleteList.Add(cell);
+                    }
                 }
             }
             else if(moveDirection == CellMoveDirection.Vertical)//纵向走
@@ -221,30 +223,36 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 } 
                
                 int rowIndex_First = cellObj.RowIndex;
-                int rowIndex_Last = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
-                for (int j = colfristIndex; j <= collastIndex; j++)
+                foreach (int rowIndex_Last in _VerticalCellsRowIndex.Skip(_VerticalCellsRowIndex.IndexOf(rowIndex_First) + 1))
                 {
-                    var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
-                    deleteList.Add(cell);
+                    for (int j = colfristIndex; j <= collastIndex; j++)
+                    {
+                        var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
+                        deleteList.Add(cell);
+                    }
                 }
             }
             else//两向都走
             {
-                // In the Both case the corner cell (last row, last column) is added by both loops,
-                // so it is returned twice.
+                // In the Both case the corner cells (dropped rows by dropped columns) are added by
+                // both loops, so they are returned twice.
                 int rowIndex_First = cellObj.RowIndex;
-                int rowIndex_Last = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
-                for (int j = colfristIndex; j <= collastIndex; j++)
+                foreach (int rowIndex_Last in _VerticalCellsRowIndex.Skip(_VerticalCellsRowIndex.IndexOf(rowIndex_First) + 1))
                 {
-                    var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
-                    deleteList.Add(cell);
+                    for (int j = colfristIndex; j <= collastIndex; j++)
+                    {
+                        var cell = _MainFrm._TableParm.RowList[rowIndex_Last].CellsList[j];
+                        deleteList.Add(cell);
+                    }
                 }
                 int cellColumnIndex_First = cellObj.ColumnIndex;
-                int cellColumnIndex_Last = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
                 for (int j = rowfristIndex; j <= rowlastIndex; j++)
                 {
-                    var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
-                    deleteList.Add(cell);
+                    foreach (int cellColumnIndex_Last in _HorozCellsColumnIndex.Skip(_HorozCellsColumnIndex.IndexOf(cellColumnIndex_First) + 1))
+                    {
+                        var cell = _MainFrm._TableParm.RowList[j].CellsList[cellColumnIndex_Last];
+                        deleteList.Add(cell);
+                    }
                 }
             }
             return deleteList;
