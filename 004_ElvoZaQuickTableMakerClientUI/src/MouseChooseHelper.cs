@@ -202,7 +202,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             {
                 if (colfristIndex == collastIndex)
                 {
-                    // This is only traced. The edge column is still returned.
+                    // This is only traced. No column is recorded after the new cell's, so none is
+                    // returned.
                     Utility.TraceError("GetDeleteCells.Ishorz is true,however startColumnIndex == endColumnIndex");
                 } 
                 int cellIndex_First = cellObj.ColumnIndex;
