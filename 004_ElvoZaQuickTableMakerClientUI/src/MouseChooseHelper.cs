@@ -93,24 +93,12 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 {
                     // A diagonal first move is snapped to the anchor's row at the new column, so
                     // the first extension is horizontal. If the table has no columns, no snap
-                    // happens and both indexes are recorded.
+                    // happens and the move extends both ways.
                     cellObj = _DownCellObj.Row.CellsList[cellObj.ColumnIndex];
                 }
-                CellMoveDirection MoveDirection = GetCellMoveDirection(_DownCellObj, cellObj);
-                if (MoveDirection == CellMoveDirection.Horizen)
-                {
-                    _HorozCellsColumnIndex.Add(cellObj.ColumnIndex);
-                }
-                else if (MoveDirection == CellMoveDirection.Vertical)
-                {
-                    _VerticalCellsRowIndex.Add(cellObj.RowIndex);
-                }
-                else
-                {
-                    _HorozCellsColumnIndex.Add(cellObj.ColumnIndex);
-                    _VerticalCellsRowIndex.Add(cellObj.RowIndex);
-                }
-                _MainFrm.DrawBackground(cellObj, false);
+                // Moving on from the anchor paints and records every cell up to the new one.
+                _PreviousCellObj_Move = _DownCellObj;
+                MoveToCell(cellObj);
                 _PreviousCellObj_Move = cellObj;
             }
             else
