@@ -434,7 +434,12 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 foreach (int rowIndex in _RowIndexColumnIndexDic.Keys)
                 {
 
-                    // Horizontal: the cell at the current column index in every selected row.
+                    // Horizontal: the cell at the current column index in every selected row; a
+                    // row with no cell there cannot take the column.
+                    if (currColIndex >= _MainFrm._TableParm.RowList[rowIndex].CellsList.Count)
+                    {
+                        return null;
+                    }
                     CCellInfo hCell = _MainFrm._TableParm.RowList[rowIndex].CellsList[currColIndex];
                     hCells.Add(hCell);
                 }
