@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ElvoZa.QuickTableMaker.Client.BLayer;
 using ElvoZa.QuickTableMaker.Client.CommonLib;
 using System.Windows.Controls;
@@ -247,34 +248,42 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             }
             else
             {   //回退：取消已选中的单元格
-                // 需要删除的单元格
-                List<CCellInfo> deleteCells = GetDeleteCells(moveDirection, cellObj);
-                foreach (CCellInfo deleteCell in deleteCells)
+                // Steps back until the current cell's column is the newest in its row, or its row
+                // the last row, so a move back over several columns or rows drops them all.
+                while (isHzonal == true
+                    ? _RowIndexColumnIndexDic[cellObj.RowIndex][_RowIndexColumnIndexDic[cellObj.RowIndex].Count - 1] != cellObj.ColumnIndex
+                    : _LastRowIndex != cellObj.RowIndex)
                 {
-                    _MainFrm.RemoveBackGroud(deleteCell);
-                }
+                    // 需要删除的单元格
+                    List<CCellInfo> deleteCells = GetDeleteCells(moveDirection, cellObj);
+                    foreach (CCellInfo deleteCell in deleteCells)
+                    {
+                        _MainFrm.RemoveBackGroud(deleteCell);
+                    }
 
-                // Step back: horizontal drops the newest column sequence, vertical drops the
-                // newest row and makes the current cell's row the last one.
-                if (isHzonal == true)
-                {
-                    _VerticalSeqCellListDic.Remove(_MaxSequenceId);//移除最大列序
-                    _MaxSequenceId--;
-                    // Each row's newest column belongs to the dropped sequence.
-                    foreach (List<int> columnIndexs in _RowIndexColumnIndexDic.Values)
+                    // Step back: horizontal drops the newest column sequence, vertical drops the
+                    // newest row and makes the row added before it the last one.
+                    if (isHzonal == true)
                     {
-                        columnIndexs.RemoveAt(columnIndexs.Count - 1);
+                        _VerticalSeqCellListDic.Remove(_MaxSequenceId);//移除最大列序
+                        _MaxSequenceId--;
+                        // Each row's newest column belongs to the dropped sequence.
+                        foreach (List<int> columnIndexs in _RowIndexColumnIndexDic.Values)
+                        {
+                            columnIndexs.RemoveAt(columnIndexs.Count - 1);
+                        }
                     }
-                }
-                else
-                {
-                    foreach (List<CellIndex> cellList in _VerticalSeqCellListDic.Values)
+                    else
                     {
-                        cellList.RemoveAll(cellIndex => cellIndex.RowIndex == _LastRowIndex);
+                        foreach (List<CellIndex> cellList in _VerticalSeqCellListDic.Values)
+                        {
+                            cellList.RemoveAll(cellIndex => cellIndex.RowIndex == _LastRowIndex);
+                        }
+                        _RowIndexColumnIndexDic.Remove(_LastRowIndex);//移除最后选中的行
+                        //更新：最后选中的行
+                        // Rows leave only from the end, so key order stays the order of adding.
+                        _LastRowIndex = _RowIndexColumnIndexDic.Keys.Last();
                     }
-                    _RowIndexColumnIndexDic.Remove(_LastRowIndex);//移除最后选中的行
-                    //更新：最后选中的行
-                    _LastRowIndex = cellObj.RowIndex;
                 }
             }
         }
