@@ -146,19 +146,18 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
     /// </summary>
     public class OpertionInfo_AdjustCellWidth : OpertionInfo
     {
-        private double gapHeightPhy;
+        private double gapWidthPhy;
         private double gapWidthPnt;
 
         private CCellInfo cellObj;
 
         /// <summary>
-        /// The name says height, but this type records a cell width change. Pair it with
-        /// GapWidthPnt as set by the caller.
+        /// The physical width change of the cell; pairs with GapWidthPnt.
         /// </summary>
-        public double GapHeightPhy
+        public double GapWidthPhy
         {
-            get { return this.gapHeightPhy; }
-            set { this.gapHeightPhy = value; }
+            get { return this.gapWidthPhy; }
+            set { this.gapWidthPhy = value; }
         }
 
         public double GapWidthPnt

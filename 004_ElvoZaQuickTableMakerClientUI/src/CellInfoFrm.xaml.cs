@@ -373,7 +373,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     bCell.AdjustCellWidthTo(gapWidthPhysical, gapWidthPoint);
                     OpertionInfo_AdjustCellWidth opr_Col = new OpertionInfo_AdjustCellWidth();
                     opr_Col.CellObj = _CellObj;
-                    opr_Col.GapHeightPhy = gapWidthPhysical;
+                    opr_Col.GapWidthPhy = gapWidthPhysical;
                     opr_Col.GapWidthPnt = gapWidthPoint;
                     _MainWindowFrm._UndoMager.AddDo(opr_Col);
                 }

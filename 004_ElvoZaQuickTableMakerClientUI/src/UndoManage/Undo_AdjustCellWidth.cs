@@ -11,14 +11,14 @@ namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage {
             try {
                 OpertionInfo_AdjustCellWidth opInfoObj = _OpertInfo as OpertionInfo_AdjustCellWidth;
                 CCellInfo cellObj = opInfoObj.CellObj;
-                double cellGapHeight = opInfoObj.GapWidthPnt;
-                double cellPixHeight = opInfoObj.GapHeightPhy;
+                double gapWidthPoint = opInfoObj.GapWidthPnt;
+                double gapWidthPhysical = opInfoObj.GapWidthPhy;
                 // Both stored gaps are negated so AdjustCellWidthTo applies the reverse of the
-                // recorded change. The GapHeightPhy value is passed first and GapWidthPnt second.
-                cellPixHeight = -cellPixHeight;
-                cellGapHeight = -cellGapHeight;
+                // recorded change. The GapWidthPhy value is passed first and GapWidthPnt second.
+                gapWidthPhysical = -gapWidthPhysical;
+                gapWidthPoint = -gapWidthPoint;
                 BCell cellBObj = new BCell(cellObj);
-                cellBObj.AdjustCellWidthTo(cellPixHeight, cellGapHeight);
+                cellBObj.AdjustCellWidthTo(gapWidthPhysical, gapWidthPoint);
                 mainWindow.LoadTableInfoToTreeView();
                 mainWindow.DrawWholeTable(mainWindow._TableParm);
             } catch (Exception e) {
