@@ -33,9 +33,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
             get
             {
                 int startRowIndex = this.StartCell.Row.Index;
-                int startColIndex = this.StartCell.ColumnIndex;
                 int endRowIndex = this.EndCell.Row.Index;
-                int endColIndex = this.EndCell.ColumnIndex;
 
                 if (startRowIndex == endRowIndex)
                 {

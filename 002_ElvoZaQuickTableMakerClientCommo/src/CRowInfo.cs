@@ -33,9 +33,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
                 string rowIndex =string.Format("第{0}行", this.Index + 1);
                 string rowCode = this.RowCode;
                 string anment="   ";
-                string result = string.Format("{0}{1}{2}", rowCode, anment, rowIndex);
-
-                return result; 
+                return string.Format("{0}{1}{2}", rowCode, anment, rowIndex);
             }
         }
 
@@ -53,8 +51,7 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
                     index = "0" + index;
                 }
 
-                string result = string.Format("9{0}", index);
-                return result;
+                return string.Format("9{0}", index);
             }
         }
 

@@ -33,20 +33,16 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
             )
         {
             // There are 25.4 mm in an inch, e.g. 25.4 mm at 120 DPI gives 120 px.
-            double dwithD = (double)mmLenght / 25.4;
-            double dWith = dwithD * _DPIX;
-
-            return dWith;
+            double dwithD = mmLenght / 25.4;
+            return dwithD * _DPIX;
         }
         public double ConvertPixToMM(
             double pix
             )
         {
             // Inverse of ConvertMMToPix, e.g. 96 px at 96 DPI gives 25.4 mm.
-            double dwithP = pix / (double)_DPIX;
-            double dWith = (double)dwithP * 25.4;
-
-            return dWith;
+            double dwithP = pix / _DPIX;
+            return dwithP * 25.4;
         }
         private static int ConvertDPI(
             double dpiValue

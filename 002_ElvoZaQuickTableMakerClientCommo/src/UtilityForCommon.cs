@@ -20,10 +20,9 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
             // returned unchanged.
             if (pointIndex > 0 && widhtHeight.Length - 1 - pointIndex >= 2)
             {
-                // This is the second digit after the point, not the third character of the string.
-                int third = int.Parse(widhtHeight.Substring(pointIndex + 2, 1));
+                int secondDecimalDigit = int.Parse(widhtHeight.Substring(pointIndex + 2, 1));
                 double number = double.Parse(widhtHeight.Substring(0, pointIndex +  2));
-                if (third >= 5)
+                if (secondDecimalDigit >= 5)
                 {
                     number += 0.1;
                 }
