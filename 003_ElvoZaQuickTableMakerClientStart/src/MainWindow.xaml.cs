@@ -115,7 +115,7 @@ namespace ElvoZa.QuickTableMaker.Client.Start
                 directoryName = guid.ToString() + "_" + upgradFiles.Version;
                 Directory.CreateDirectory(directoryName);
                 // The files go to the temporary directory first; UpdateLocalFile copies them over.
-                string arg = System.IO.Path.GetFullPath(directoryName);
+                string downloadDirectory = System.IO.Path.GetFullPath(directoryName);
                 int currentIndex = 1;
                 makerClient.Close();
                 makerClient = new MakeTableClient();
@@ -123,17 +123,17 @@ namespace ElvoZa.QuickTableMaker.Client.Start
                 {
                     string fileName = item.FileName;
                     int fileId = item.FileId;
-                    string currentDirectory = arg;
+                    string currentDirectory = downloadDirectory;
                     string relativePath = item.RelativePath;
                     if (!string.IsNullOrEmpty(relativePath))
                     {
-                        currentDirectory = CombineWithinBase(arg, relativePath);
+                        currentDirectory = CombineWithinBase(downloadDirectory, relativePath);
                         if (!Directory.Exists(currentDirectory))
                         {
                             Directory.CreateDirectory(currentDirectory);
                         }
                     }
-                    string filePath = CombineWithinBase(arg, System.IO.Path.Combine(currentDirectory, fileName));
+                    string filePath = CombineWithinBase(downloadDirectory, System.IO.Path.Combine(currentDirectory, fileName));
                     using (Stream fileStream = makerClient.DownLoadFile(fileId))
                     {
                         WriteFile(filePath, fileStream);
@@ -169,12 +169,12 @@ namespace ElvoZa.QuickTableMaker.Client.Start
                 string fileFullName = allFiles[i];
                 string fileName = System.IO.Path.GetFileName(fileFullName);
                 string relateFilePath = fileFullName.Replace(directoryName + "\\", "");
-                string absolutePath = System.IO.Path.GetDirectoryName(relateFilePath);
-                if (!string.IsNullOrEmpty(absolutePath))
+                string targetDirectory = System.IO.Path.GetDirectoryName(relateFilePath);
+                if (!string.IsNullOrEmpty(targetDirectory))
                 {
-                    if (!Directory.Exists(absolutePath))
+                    if (!Directory.Exists(targetDirectory))
                     {
-                        Directory.CreateDirectory(absolutePath);
+                        Directory.CreateDirectory(targetDirectory);
                     }
                 }
                 if (File.Exists(relateFilePath))
