@@ -589,15 +589,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         {
             try
             {
-                double widthPhy = _ColumnObj.Width_Phy;
-                double widthToPhy = _ColumnObj.WidthTo_Phy;
-
-                double widthPoint = _ColumnObj.Width_Point;
-                double widthToPoint = _ColumnObj.WidthTo_Point;
-
                 //计算分解后列宽
-                double gapWidth = BUtility.SubLongDouble(_ColumnObj.Width_Phy / columnCount);
-                double gapWidthPnt = _ColumnObj.Width_Point / columnCount;
+                double newWidthPhy = BUtility.SubLongDouble(_ColumnObj.Width_Phy / columnCount);
+                double newWidthPnt = _ColumnObj.Width_Point / columnCount;
                 //调整添加列位置列号
                 for (int i = _ColumnObj.Index + 1; i < _ColumnObj.Table.ColumnList.Count; i++)
                 {
@@ -606,25 +600,24 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     columnBL.SetColumnIndex(index);
                 }
                 double widthTo = _ColumnObj.WidthTo_Phy;
-                double widthPnt = _ColumnObj.WidthTo_Point;
+                double widthToPnt = _ColumnObj.WidthTo_Point;
                 int columnIndex = _ColumnObj.Index;
-                double gapWidthPhy = gapWidth - _ColumnObj.Width_Phy;
-                double gapWidthPntRe = gapWidthPnt - _ColumnObj.Width_Point;
+                double gapWidthPhy = newWidthPhy - _ColumnObj.Width_Phy;
+                double gapWidthPoint = newWidthPnt - _ColumnObj.Width_Point;
 
                 //调整当前列WidthPhy
-                AdjustColumnWidth_WidthAndTo_OnlySelf(gapWidthPhy, gapWidthPntRe);//该方法会调整至列
+                AdjustColumnWidth_WidthAndTo_OnlySelf(gapWidthPhy, gapWidthPoint);//该方法会调整至列
                 //添加列
                 for (int i = 1; i < columnCount; i++)
                 {
-                    CColumnInfo columnInfo = null;
-                    columnInfo = new CColumnInfo();
+                    CColumnInfo columnInfo = new CColumnInfo();
                     columnInfo.Index = columnIndex + i;
-                    columnInfo.Width_Phy = gapWidth;
-                    columnInfo.Width_Point = gapWidthPnt;
+                    columnInfo.Width_Phy = newWidthPhy;
+                    columnInfo.Width_Point = newWidthPnt;
                     // The last added column (i = columnCount - 1) ends exactly at the original
                     // right edge.
-                    columnInfo.WidthTo_Phy = widthTo - ((columnCount - i - 1) * gapWidth);
-                    columnInfo.WidthTo_Point = widthPnt - ((columnCount - i - 1) * gapWidthPnt);
+                    columnInfo.WidthTo_Phy = widthTo - ((columnCount - i - 1) * newWidthPhy);
+                    columnInfo.WidthTo_Point = widthToPnt - ((columnCount - i - 1) * newWidthPnt);
                     columnInfo.Table = _ColumnObj.Table;
                     _ColumnObj.Table.ColumnList.Add(columnInfo);
                     BColumn bColumn = new BColumn(columnInfo);

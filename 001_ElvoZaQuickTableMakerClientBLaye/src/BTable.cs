@@ -85,9 +85,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                 double maxPointWidth = 0;
                 double maxPhysicalWidth = 0;
-                foreach (CRowInfo ri in _TableInf.RowList)
+                foreach (CRowInfo rowObj in _TableInf.RowList)
                 {
-                    CRowInfo rowObj = ri;
                     int count = rowObj.CellsList.Count;
                     // The last cell's CellWidthTo value is the row's right edge, because
                     // CellWidthTo is cumulative from the row start. A row with an empty CellsList
@@ -99,12 +98,11 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     maxPhysicalWidth = (maxPhysicalWidth < physicalWidth) ? physicalWidth : maxPhysicalWidth;
                 }
 
-                foreach (CRowInfo ri in _TableInf.RowList)
+                foreach (CRowInfo rowObj in _TableInf.RowList)
                 {
-                    CRowInfo rowObj = ri;
                     int count = rowObj.CellsList.Count;
                     CCellInfo cellObj = (rowObj.CellsList[count - 1]);
-                    CCellInfo cellObj2 = ((rowObj.CellsList.Count > 1) ? rowObj.CellsList[count - 2] : null);
+                    CCellInfo previousCellObj = ((rowObj.CellsList.Count > 1) ? rowObj.CellsList[count - 2] : null);
                     double pointWidth = cellObj.CellWidthTo_Point;
                     if (pointWidth < maxPointWidth)
                     {
@@ -113,13 +111,13 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                         // previous cell's right edge. For example, with a maximum of 300 and a
                         // previous edge of 220, Width_Point becomes 80. A single-cell row takes
                         // the full edge.
-                        cellObj.Width_Point = (cellObj2 == null) ? cellObj.CellWidthTo_Point : cellObj.CellWidthTo_Point - cellObj2.CellWidthTo_Point;
+                        cellObj.Width_Point = (previousCellObj == null) ? cellObj.CellWidthTo_Point : cellObj.CellWidthTo_Point - previousCellObj.CellWidthTo_Point;
 
                         // The physical width follows the point width only when the point edge was
                         // short. A row whose point edge already equals the maximum keeps its
                         // physical values even if they differ.
                         cellObj.CellWidthTo_Physical = maxPhysicalWidth;
-                        cellObj.Width_Physical = (cellObj2 == null) ? cellObj.CellWidthTo_Physical : cellObj.CellWidthTo_Physical - cellObj2.CellWidthTo_Physical;
+                        cellObj.Width_Physical = (previousCellObj == null) ? cellObj.CellWidthTo_Physical : cellObj.CellWidthTo_Physical - previousCellObj.CellWidthTo_Physical;
                     }
                 }
                 _TableInf.Width_Phsycal = maxPhysicalWidth;
@@ -196,8 +194,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                 if ((_TableInf.LinkCellList != null) && (_TableInf.LinkCellList.Count != 0))
                 {
-                    List<CMergeCells> masterDetailList = Step1RenderRoughtMergeCellList(_TableInf.LinkCellList);
-                    mergeCellList.AddRange(masterDetailList);
+                    List<CMergeCells> roughMergeList = Step1RenderRoughtMergeCellList(_TableInf.LinkCellList);
+                    mergeCellList.AddRange(roughMergeList);
 
                 }
 
@@ -552,10 +550,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             try
             {
                 List<CMergeCells> removeList = new List<CMergeCells>();
-                foreach (CMergeCells mergeCellObj in mergeCellList)
+                foreach (CMergeCells mergobj in mergeCellList)
                 {
-                    CMergeCells mergobj = mergeCellObj;
-
                     int startRowIndex = mergobj.StartCell.RowIndex;
                     int startCellIndex = mergobj.StartCell.ColumnIndex;
                     int endRowIndex = mergobj.EndCell.RowIndex;
@@ -855,16 +851,15 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     dic[tmpIndex].Add(start, end);
                 }
 
-                Dictionary<int, Dictionary<int, int>> dic2 = new Dictionary<int, Dictionary<int, int>>();
+                Dictionary<int, Dictionary<int, int>> resultDic = new Dictionary<int, Dictionary<int, int>>();
                 Dictionary<int, int> tempDic;
-                foreach (int num in dic.Keys)
+                foreach (int tempIndex in dic.Keys)
                 {
-                    int tempIndex = num;
                     tempDic = dic[tempIndex];
                     tempDic = BUtility.LinkContinueStartEnd(tempDic);
-                    dic2.Add(tempIndex, tempDic);
+                    resultDic.Add(tempIndex, tempDic);
                 }
-                return dic2;
+                return resultDic;
             }
             catch (Exception ex)
             {
@@ -887,9 +882,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 }
 
                 List<CCellInfo> cellList;
-                foreach (CRowInfo crow in _TableInf.RowList)
+                foreach (CRowInfo row in _TableInf.RowList)
                 {
-                    CRowInfo row = crow;
                     if (rowIndex != row.Index)
                         continue;
 
@@ -1007,8 +1001,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                 CCellInfo cellObj = RenderCellByIndex(rowIndex, columnIndex);
                 BCell cellObjb = new BCell(cellObj);
-                bool rc = cellObjb.CheckLinkTypeIsValid(linkType);
-                return rc;
+                return cellObjb.CheckLinkTypeIsValid(linkType);
             }
             catch (Exception ex)
             {
@@ -1035,15 +1028,12 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 Dictionary<CRowInfo, List<CCellInfo>> dic = new Dictionary<CRowInfo, List<CCellInfo>>();
                 Dictionary<CCellInfo, List<CCellInfo>> oldDic = new Dictionary<CCellInfo, List<CCellInfo>>();
 
-                foreach (CRowInfo ri in rowList)
+                foreach (CRowInfo rowObj in rowList)
                 {
-                    CRowInfo rowObj = ri;
                     List<CCellInfo> list = rowObj.CellsList;
                     List<CCellInfo> returnList = new List<CCellInfo>();
-                    foreach (CCellInfo coi in list)
+                    foreach (CCellInfo cellObj in list)
                     {
-                        CCellInfo cellObj = coi;
-
                         // Edges that fall strictly inside this cell, between its left edge (right
                         // edge minus width) and its right edge, are treated as split points. With
                         // no such edge, the cell is kept whole.
@@ -1073,9 +1063,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 }
 
 
-                foreach (CRowInfo ri in dic.Keys)
+                foreach (CRowInfo rowObj in dic.Keys)
                 {
-                    CRowInfo rowObj = ri;
                     List<CCellInfo> cellList = rowObj.CellsList;
                     List<CCellInfo> newCellsList = dic[rowObj];
 
@@ -1086,12 +1075,12 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     // the last.
                     foreach (CCellInfo cellObj in cellList)
                     {
-                        List<CCellInfo> oldCellList = oldDic[cellObj];
-                        if ((oldCellList == null) || (oldCellList.Count == 0) || (oldCellList.Count == 1))
+                        List<CCellInfo> splitCellList = oldDic[cellObj];
+                        if ((splitCellList == null) || (splitCellList.Count == 0) || (splitCellList.Count == 1))
                             continue;
 
-                        CCellInfo startCell = oldCellList[0];
-                        CCellInfo endCell = oldCellList[oldCellList.Count - 1];
+                        CCellInfo startCell = splitCellList[0];
+                        CCellInfo endCell = splitCellList[splitCellList.Count - 1];
 
                         CMergeCells mergObj = new CMergeCells();
                         mergObj.StartCell = startCell;
@@ -1105,11 +1094,11 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 // are renumbered from the new cell positions.
                 InitialColumnByRowCells();
 
-                List<CLinkCell> linkCellList1 = _TableInf.LinkCellList;
-                if ((linkCellList1 != null) && (linkCellList1.Count != 0))
+                List<CLinkCell> linkCellList = _TableInf.LinkCellList;
+                if ((linkCellList != null) && (linkCellList.Count != 0))
                 {
                     List<CLinkCell> oldLinkList = new List<CLinkCell>();
-                    foreach (CLinkCell linkObj in linkCellList1)
+                    foreach (CLinkCell linkObj in linkCellList)
                     {
                         // Both links of a pair give the same region. Pairs already handled are
                         // skipped, and CheckMergeCellsContains also blocks duplicate regions.
