@@ -197,10 +197,10 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                     // add arrow link to the above cell this cell <-- (arrow) other cell.
                     case CLinkType.TopLink:
-                        CRowInfo row1 = currentRow.Table.RowList[currentRow.Index - 1];
-                        BRow operrow1 = new BRow(row1);
+                        CRowInfo aboveRow = currentRow.Table.RowList[currentRow.Index - 1];
+                        BRow operAboveRow = new BRow(aboveRow);
 
-                        ddestCell = operrow1.GetCellInRow_Phy(this._CellObj.Width_Physical, this._CellObj.CellWidthTo_Physical);
+                        ddestCell = operAboveRow.GetCellInRow_Phy(this._CellObj.Width_Physical, this._CellObj.CellWidthTo_Physical);
                         paireLinkType = CLinkType.DownLink;
                         break;
                 }
@@ -257,13 +257,13 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 // changes the list count.
                 int oriColumIndex = _CellObj.ColumnIndex;
 
-                bool nextCellIsLast = oriColumIndex == _CellObj.Row.CellsList.Count - 1;
+                bool deletedCellIsLast = oriColumIndex == _CellObj.Row.CellsList.Count - 1;
 
                 _CellObj.Row.CellsList.Remove(_CellObj);
 
                 // When the deleted cell was last, its width goes to the cell on its left, which
                 // also takes over its right edge.
-                if (nextCellIsLast)
+                if (deletedCellIsLast)
                 {
                     _CellObj.Row.CellsList[oriColumIndex - 1].Width_Physical += _CellObj.Width_Physical;
                     _CellObj.Row.CellsList[oriColumIndex - 1].Width_Point += _CellObj.Width_Point;
@@ -274,16 +274,16 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 {
                     // Otherwise the cells to the right move down one index, and the one that takes
                     // the deleted index absorbs the width.
-                    foreach (CCellInfo newCell in _CellObj.Row.CellsList)
+                    foreach (CCellInfo cell in _CellObj.Row.CellsList)
                     {
-                        if (newCell.ColumnIndex > oriColumIndex)
+                        if (cell.ColumnIndex > oriColumIndex)
                         {
-                            newCell.ColumnIndex -= 1;
+                            cell.ColumnIndex -= 1;
 
-                            if (newCell.ColumnIndex == oriColumIndex)
+                            if (cell.ColumnIndex == oriColumIndex)
                             {
-                                newCell.Width_Physical += _CellObj.Width_Physical;
-                                newCell.Width_Point += _CellObj.Width_Point;
+                                cell.Width_Physical += _CellObj.Width_Physical;
+                                cell.Width_Point += _CellObj.Width_Point;
                             }
                         }
                     }
@@ -368,9 +368,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
 
                 for (int count = index + 1; count < _CellObj.Row.CellsList.Count; count++)
                 {
-                    CCellInfo newCell = _CellObj.Row.CellsList[count];
-                    newCell.CellWidthTo_Point += gapWidthPoint;
-                    newCell.CellWidthTo_Physical += gapWidth;
+                    CCellInfo followingCell = _CellObj.Row.CellsList[count];
+                    followingCell.CellWidthTo_Point += gapWidthPoint;
+                    followingCell.CellWidthTo_Physical += gapWidth;
                 }
 
                 BTable operTable = new BTable(_CellObj.Row.Table);
@@ -436,11 +436,11 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 return false;
             }
 
-            BCell sCell = new BCell(this.NextCell);
+            BCell nextCell = new BCell(this.NextCell);
 
             // Only the next cell's vertical links count here.
-            bool isTopLink = sCell.IsTopLink;
-            bool isDownLink = sCell.IsDownLink;
+            bool isTopLink = nextCell.IsTopLink;
+            bool isDownLink = nextCell.IsDownLink;
 
             if (isTopLink || isDownLink)
             {
@@ -486,9 +486,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             int rowIndex = this._CellObj.Row.Index;
             List<CRowInfo> rowObjs = this._CellObj.Row.Table.RowList;
 
-            bool isLastCell = rowIndex == rowObjs.Count - 1;
+            bool isLastRow = rowIndex == rowObjs.Count - 1;
 
-            if (isLastCell)
+            if (isLastRow)
             {
                 return true;
             }
@@ -685,15 +685,14 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             int rowIndex = this._CellObj.Row.Index;
             List<CRowInfo> rowObjs = this._CellObj.Row.Table.RowList;
 
-            bool isLastCell = rowIndex == rowObjs.Count - 1;
+            bool isLastRow = rowIndex == rowObjs.Count - 1;
 
-            if (isLastCell)
+            if (isLastRow)
             {
                 return null;
             }
 
-            CCellInfo DownCellObj = rowObjs[rowIndex + 1].CellsList[this._CellObj.ColumnIndex];
-            return DownCellObj;
+            return rowObjs[rowIndex + 1].CellsList[this._CellObj.ColumnIndex];
         }
 
         public void SplitCells_Column(int columnCount)

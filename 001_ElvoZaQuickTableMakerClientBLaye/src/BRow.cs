@@ -226,9 +226,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 List<CRowInfo> rowList = _RowObj.Table.RowList;
                 for (int j = _RowObj.Index + 1; j < rowList.Count; j++)
                 {
-                    CRowInfo temp = rowList[j];
-                    temp.RowTo_Physical += gapHight;
-                    temp.RowTo_Point += gapHeightPoint;
+                    CRowInfo followingRow = rowList[j];
+                    followingRow.RowTo_Physical += gapHight;
+                    followingRow.RowTo_Point += gapHeightPoint;
                 }
             }
             catch (Exception ex)
@@ -241,14 +241,12 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         {
             double vertCharacterSpace = CharacterSizeHelper.GetFontSize(fontType);
 
-            double heightPoint = gapCount * vertCharacterSpace;
-            double heighPhy = MetricHelper._MetricHelper.ConvertMMToPix(heightPoint);
+            double heightPhy = gapCount * vertCharacterSpace;
+            double heightPoint = MetricHelper._MetricHelper.ConvertMMToPix(heightPhy);
 
             _RowObj.CharactCount += gapCount;
 
-            // The point height is passed as the first argument and the converted value as the
-            // second.
-            AdjustRowHeight_NoAjustOthers(heightPoint, heighPhy);
+            AdjustRowHeight_NoAjustOthers(heightPhy, heightPoint);
         }
 
         public CRowInfo CloneRow()

@@ -32,8 +32,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 double height_Physical_New = height_Physical / rowCount;
                 double height_Point_New = height_Point / rowCount;
 
-                double sub1 = BUtility.SubLongDouble(height_Physical_New);
-                double sub2 = BUtility.SubLongDouble(height_Point_New);
+                double height_Physical_NewSub = BUtility.SubLongDouble(height_Physical_New);
+                double height_Point_NewSub = BUtility.SubLongDouble(height_Point_New);
 
                 List<CRowInfo> rowList = _RowObj.Table.RowList;
 
@@ -53,8 +53,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 for (int i = 0; i < rowCount; i++)
                 {
                     CRowInfo newRow = new CRowInfo();
-                    newRow.Height_Phsycal = sub1 ;
-                    newRow.Height_Point = sub2;
+                    newRow.Height_Phsycal = height_Physical_NewSub;
+                    newRow.Height_Point = height_Point_NewSub;
 
                     // Each new row ends earlier than the old row's end by the heights of the rows
                     // after it. With end 90, height 10 and three rows, the ends are 70, 80 and 90,
@@ -118,12 +118,12 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 firstCell.CellWidthTo_Point = cellWidthTo_Point;
                 firstCell.CellWidthTo_Physical = cellWidthTo_Physical;
 
-                int columnIndex = cellList.Count - 1;
+                int removedCellCount = cellList.Count - 1;
 
                 // Cells after the combined span move left by the number of cells removed.
                 for (int j = firstCell.ColumnIndex + cellList.Count; j < _RowObj.CellsList.Count; j++)
                 {
-                    _RowObj.CellsList[j].ColumnIndex -= columnIndex;
+                    _RowObj.CellsList[j].ColumnIndex -= removedCellCount;
                 }
 
                 for (int i = 1; i < cellList.Count; i++)
