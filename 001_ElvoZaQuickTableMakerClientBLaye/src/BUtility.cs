@@ -66,11 +66,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         public static List<double> RenderNumberBetween(List<double> basedArray, double smallNum, double largeNum)
         {
             List<double> reuslt = new List<double>();
-            double currentNum;//在保证不小于small的情况下， 并且计算误差等于0.01.
 
-            foreach (var item in basedArray)
+            foreach (double currentNum in basedArray)//在保证不小于small的情况下， 并且计算误差等于0.01.
             {
-                currentNum = item;
                 if (currentNum > smallNum && currentNum - smallNum > 0.01
                     && currentNum < largeNum && largeNum - currentNum > 0.01)
                 {
@@ -214,22 +212,22 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             }
         }
 
-        public static bool CheckMixed(int startX, int endX, int startY, int endY)
+        public static bool CheckMixed(int start1, int end1, int start2, int end2)
         {
             // Orders each pair so the checks below work on normalized ranges whatever the input
             // order.
-            int left = startX <= endX ? startX : endX;
-            int right = endX >= startX ? endX : startX;
-            int top = startY <= endY ? startY : endY;
-            int bottom = endY >= startY ? endY : startY;
+            int low1 = start1 <= end1 ? start1 : end1;
+            int high1 = end1 >= start1 ? end1 : start1;
+            int low2 = start2 <= end2 ? start2 : end2;
+            int high2 = end2 >= start2 ? end2 : start2;
 
-            // Returns true when the X range [left,right] and the Y range [top,bottom] overlap,
+            // Returns true when the range [low1,high1] and the range [low2,high2] overlap,
             // including when they touch at one end.
-            if (top >= left && top <= right)
+            if (low2 >= low1 && low2 <= high1)
             {
                 return true;
             }
-            if (left >= top && left <= bottom)
+            if (low1 >= low2 && low1 <= high2)
             {
                 return true;
             }
