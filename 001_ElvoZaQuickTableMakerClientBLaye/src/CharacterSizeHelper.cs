@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ElvoZa.QuickTableMaker.Client.CommonLib;
 
 namespace ElvoZa.QuickTableMaker.Client.BLayer
 {
@@ -39,37 +40,37 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         {
             // Width per character, used by AdjustColumnCharacterCount as gapCount × size in
             // millimetres. An unknown name falls back to the 5号 width.
-            double id = 3.79;//3.79正常5号
+            double width = Constant.FiveFont_Phy;//3.79正常5号
             // font must not be null, or Equals throws.
             if (font.Equals(_FourSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 4.931;
+                width = Constant.FourFont_Phy;
             }
             else if (font.Equals(_ThreeSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 5.547;
+                width = Constant.ThreeFont_Phy;
             }
             else if (font.Equals(_TwoSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 7.397;
+                width = Constant.TwoFont_Phy;
             }
             else if (font.Equals(_OneSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 9.657;
+                width = Constant.OneFont_Phy;
             }
             else if (font.Equals(_SmallOneSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 8.424;
+                width = Constant.SmallOneFont_Phy;
             }
             else if (font.Equals(_SmallTwoSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 6.369;
+                width = Constant.SmallTwoFont_Phy;
             }
             else if (font.Equals(_SmallFourSize, StringComparison.OrdinalIgnoreCase))
             {
-                id = 4.246;
+                width = Constant.SmallFourFont_Phy;
             }
-            return id;
+            return width;
         }
 
         public CharacterSizeHelper()
