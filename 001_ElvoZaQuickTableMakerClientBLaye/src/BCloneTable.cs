@@ -87,8 +87,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 {
                     foreach (CLinkCell linkCell in linkCellList)
                     {
-                        BLinkCell newLinkCell = new BLinkCell(linkCell);
-                        CLinkCell linkCell_New = newLinkCell.CloneLinkCell();
+                        BLinkCell bLinkCell = new BLinkCell(linkCell);
+                        CLinkCell linkCell_New = bLinkCell.CloneLinkCell();
                         _OldNewLinkCellDic.Add(linkCell, linkCell_New);
                         tableInf_New.LinkCellList.Add(linkCell_New);
                     }

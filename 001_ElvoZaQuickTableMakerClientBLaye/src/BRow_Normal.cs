@@ -43,9 +43,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     List<CCellInfo> cells = rowList[rowIndex].CellsList;
                     if (cells != null)
                     {
-                        foreach (var item in cells)
+                        foreach (CCellInfo cell in cells)
                         {
-                            CCellInfo cell = item as CCellInfo;
                             cell.RowIndex += (rowCount - 1);
                         }
                     }
@@ -58,11 +57,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 #region 新增行与cell维护。
 
                 List<CColumnInfo> columnList = _RowObj.Table.ColumnList;
-                CColumnInfo column;
 
-                foreach (var item in columnList)
+                foreach (CColumnInfo column in columnList)
                 {
-                    column = item;
                     List<CCellInfo> cells = column.CellsList;
                     // Uses the old row's Index to remove its cell from every column, so column
                     // cell lists must be ordered by row.
@@ -82,9 +79,8 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                     newRow.CellsList = new List<CCellInfo>();
 
                     //new cell
-                    foreach (var item in columnList)
+                    foreach (CColumnInfo column in columnList)
                     {
-                        column = item;
                         CCellInfo newCell = new CCellInfo();
                         newCell.CellWidthTo_Physical = column.WidthTo_Phy;
                         newCell.CellWidthTo_Point = column.WidthTo_Point;

@@ -105,8 +105,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
         {
             using (MakeTableClient client = new MakeTableClient())
             {
-                string result = client.ModifyPassword(userName, oldPwd, newPwd);
-                return result;
+                return client.ModifyPassword(userName, oldPwd, newPwd);
             }
         }
 

@@ -17,12 +17,9 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 if (x != null && y == null) return -1;
                 if (x == null && y == null) return 0;
 
-                int rowIndex1 = x.Index;
-                int rowIndex2 = y.Index;
-
                 // A plain subtraction, which can overflow only for indexes far apart near the int
                 // limits.
-                return rowIndex1 - rowIndex2;
+                return x.Index - y.Index;
 
             }
             catch (Exception ex)

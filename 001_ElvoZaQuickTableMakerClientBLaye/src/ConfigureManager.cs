@@ -235,12 +235,12 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
             {
                 try
                 {
-                    bool isSend = false;
+                    bool isDump = false;
                     // A missing key makes AppSettings return null and ToString throw. The catch
                     // turns that into false.
-                    string isSendValue = ConfigurationManager.AppSettings[Dump].ToString();
-                    bool.TryParse(isSendValue, out isSend);
-                    return isSend;
+                    string isDumpValue = ConfigurationManager.AppSettings[Dump].ToString();
+                    bool.TryParse(isDumpValue, out isDump);
+                    return isDump;
                 }
                 catch (Exception)
                 {

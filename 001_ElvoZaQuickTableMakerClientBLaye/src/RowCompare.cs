@@ -18,8 +18,7 @@ namespace ElvoZa.QuickTableMaker.Client.BLayer
                 if (x == null && y == null) return 0;
 
                 // Subtracting indexes is fine for small non-negative row indexes.
-                int rtn = x.Index - y.Index;
-                return rtn;
+                return x.Index - y.Index;
             }
             catch (Exception e)
             {
