@@ -126,17 +126,16 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     List<CCellInfo> cellsList = GetNewsCells(MoveDirection, cellObj);
                     foreach (CCellInfo cell in cellsList)
                     {
-                        CCellInfo cellObj_Move = cell;
-                        _MainFrm.DrawBackground(cellObj_Move, false);
+                        _MainFrm.DrawBackground(cell, false);
                         // The Contains checks keep every index unique. That lets a retreat find
                         // the new cell's index and cut the list there.
-                        if (!_HorozCellsColumnIndex.Contains(cellObj_Move.ColumnIndex))
+                        if (!_HorozCellsColumnIndex.Contains(cell.ColumnIndex))
                         {
-                            _HorozCellsColumnIndex.Add(cellObj_Move.ColumnIndex);
+                            _HorozCellsColumnIndex.Add(cell.ColumnIndex);
                         }
-                        if (!_VerticalCellsRowIndex.Contains(cellObj_Move.RowIndex))
+                        if (!_VerticalCellsRowIndex.Contains(cell.RowIndex))
                         {
-                            _VerticalCellsRowIndex.Add(cellObj_Move.RowIndex);
+                            _VerticalCellsRowIndex.Add(cell.RowIndex);
                         }
                     }
                 }
@@ -145,8 +144,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     List<CCellInfo> cellsList = GetDeleteCells(MoveDirection, cellObj);
                     foreach (CCellInfo cell in cellsList)
                     {
-                        CCellInfo cellObj_Move = cell;
-                        _MainFrm.RemoveBackGroud(cellObj_Move);
+                        _MainFrm.RemoveBackGroud(cell);
                     }
                     if (MoveDirection == CellMoveDirection.Horizen)
                     {
@@ -177,15 +175,15 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             List<CCellInfo> deleteList = new List<CCellInfo>();
 
-            int v1 = _HorozCellsColumnIndex[0];
-            int v2 = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
-            int colfristIndex = v1 < v2 ? v1 : v2;
-            int collastIndex = v1 < v2 ? v2 : v1;
+            int startColumnIndex = _HorozCellsColumnIndex[0];
+            int endColumnIndex = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+            int colfristIndex = startColumnIndex < endColumnIndex ? startColumnIndex : endColumnIndex;
+            int collastIndex = startColumnIndex < endColumnIndex ? endColumnIndex : startColumnIndex;
 
-            int v3 = _VerticalCellsRowIndex[0];
-            int v4 = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
-            int rowfristIndex = v3 < v4 ? v3 : v4;
-            int rowlastIndex = v3 < v4 ? v4 : v3; 
+            int startRowIndex = _VerticalCellsRowIndex[0];
+            int endRowIndex = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+            int rowfristIndex = startRowIndex < endRowIndex ? startRowIndex : endRowIndex;
+            int rowlastIndex = startRowIndex < endRowIndex ? endRowIndex : startRowIndex; 
             if (moveDirection == CellMoveDirection.Horizen)//横向走
             {
                 if (colfristIndex == collastIndex)
@@ -257,79 +255,81 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             try
             {
-                List<CCellInfo> deleteList = new List<CCellInfo>(); 
-                int v1 = _HorozCellsColumnIndex[0];
-                int v2 = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
-                int colfristIndex = v1 < v2 ? v1 : v2;
-                int collastIndex = v1 < v2 ? v2 : v1;
+                List<CCellInfo> newCellsList = new List<CCellInfo>(); 
+                int startColumnIndex = _HorozCellsColumnIndex[0];
+                int endColumnIndex = _HorozCellsColumnIndex[_HorozCellsColumnIndex.Count - 1];
+                int colfristIndex = startColumnIndex < endColumnIndex ? startColumnIndex : endColumnIndex;
+                int collastIndex = startColumnIndex < endColumnIndex ? endColumnIndex : startColumnIndex;
 
-                int v3 = _VerticalCellsRowIndex[0];
-                int v4 = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
-                int rowfristIndex = v3 < v4 ? v3 : v4;
-                int rowlastIndex = v3 < v4 ? v4 : v3; 
-                // Cells between the last recorded column v2 and the new column, excluding v2, for
-                // every selected row, walked outward from v2 so the new column is recorded last.
-                // With v2=3 and a new column of 5 they are 4,5. With a new column of 1, 2,1.
+                int startRowIndex = _VerticalCellsRowIndex[0];
+                int endRowIndex = _VerticalCellsRowIndex[_VerticalCellsRowIndex.Count - 1];
+                int rowfristIndex = startRowIndex < endRowIndex ? startRowIndex : endRowIndex;
+                int rowlastIndex = startRowIndex < endRowIndex ? endRowIndex : startRowIndex; 
+                // Cells between the last recorded column endColumnIndex and the new column,
+                // excluding endColumnIndex, for every selected row, walked outward from
+                // endColumnIndex so the new column is recorded last. With endColumnIndex=3 and a
+                // new column of 5 they are 4,5. With a new column of 1, 2,1.
                 if (moveDirection == CellMoveDirection.Horizen)
                 {
                     int cellColumnIndex = cellObj.ColumnIndex;
                     //横向走,则增加的每一行的cell1
                     for (int j = rowfristIndex; j <= rowlastIndex; j++)
                     {
-                        int step = cellColumnIndex > v2 ? 1 : -1;
-                        for (int i = v2 + step; i != cellColumnIndex + step; i += step)
+                        int step = cellColumnIndex > endColumnIndex ? 1 : -1;
+                        for (int i = endColumnIndex + step; i != cellColumnIndex + step; i += step)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[i];
-                            deleteList.Add(cell);
+                            newCellsList.Add(cell);
                         }
                     }
                 }
                 else if (moveDirection == CellMoveDirection.Vertical)
                 {
-                    // Same rule for rows against the last recorded row v4. With v4=2 and a new row
-                    // of 4 they are 3,4. With a new row of 0, 1,0.
+                    // Same rule for rows against the last recorded row endRowIndex. With
+                    // endRowIndex=2 and a new row of 4 they are 3,4. With a new row of 0, 1,0.
                     int rowIndex = cellObj.RowIndex;
                     //纵向走,则增加的每一列的cell
                     for (int j = colfristIndex; j <= collastIndex; j++)
                     {
-                        int step = rowIndex > v4 ? 1 : -1;
-                        for (int i = v4 + step; i != rowIndex + step; i += step)
+                        int step = rowIndex > endRowIndex ? 1 : -1;
+                        for (int i = endRowIndex + step; i != rowIndex + step; i += step)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[i].CellsList[j];
-                            deleteList.Add(cell);
+                            newCellsList.Add(cell);
                         }
                     }
                 }
                 else
                 {
-                    // The new columns, walked outward from v2, over the current row span, plus the
-                    // new rows, walked outward from v4, over the column span widened to the new
-                    // column. For example, columns 1..2, rows 1..2 and a new cell at (4,4) give
-                    // columns 3,4 across rows 1..2 plus rows 3,4 across columns 1..4.
+                    // The new columns, walked outward from endColumnIndex, over the current row
+                    // span, plus the new rows, walked outward from endRowIndex, over the column
+                    // span widened to the new column. For example, columns 1..2, rows 1..2 and a
+                    // new cell at (4,4) give columns 3,4 across rows 1..2 plus rows 3,4 across
+                    // columns 1..4.
                     int CellColumnIndex = cellObj.ColumnIndex;
                     int rowIndex = cellObj.RowIndex;
                     colfristIndex = colfristIndex < CellColumnIndex ? colfristIndex : CellColumnIndex;
                     collastIndex = collastIndex > CellColumnIndex ? collastIndex : CellColumnIndex;
-                    int columnStep = CellColumnIndex > v2 ? 1 : -1;
-                    int rowStep = rowIndex > v4 ? 1 : -1;
+                    int columnStep = CellColumnIndex > endColumnIndex ? 1 : -1;
+                    int rowStep = rowIndex > endRowIndex ? 1 : -1;
                     for (int j = rowfristIndex; j <= rowlastIndex; j++)
                     {
-                        for (int i = v2 + columnStep; i != CellColumnIndex + columnStep; i += columnStep)
+                        for (int i = endColumnIndex + columnStep; i != CellColumnIndex + columnStep; i += columnStep)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[j].CellsList[i];
-                            deleteList.Add(cell);
+                            newCellsList.Add(cell);
                         }
                     }
-                    for (int i = v4 + rowStep; i != rowIndex + rowStep; i += rowStep)
+                    for (int i = endRowIndex + rowStep; i != rowIndex + rowStep; i += rowStep)
                     {
                         for (int j = colfristIndex; j <= collastIndex; j++)
                         {
                             CCellInfo cell = _MainFrm._TableParm.RowList[i].CellsList[j];
-                            deleteList.Add(cell);
+                            newCellsList.Add(cell);
                         }
                     }
                 }
-                return deleteList;
+                return newCellsList;
             }
             catch (Exception)
             {
@@ -384,22 +384,22 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         }
         protected virtual bool CheckMoveForward(CCellInfo newCell,CellMoveDirection moveDirection) 
         {
-            bool flag  = false;
+            bool isForward  = false;
             if (moveDirection == CellMoveDirection.Horizen)
             {
-                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex);
+                isForward = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex);
             }
             else if (moveDirection == CellMoveDirection.Vertical)
             {
-                flag = !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
+                isForward = !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
             }
             else
             {
                 // For Both, a new row or a new column is enough: the selection grows that way.
                 // Only when both are already recorded does the move count as a retreat.
-                flag = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex) || !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
+                isForward = !_HorozCellsColumnIndex.Contains(newCell.ColumnIndex) || !_VerticalCellsRowIndex.Contains(newCell.RowIndex);
             }
-            return flag;
+            return isForward;
         }
     }
 

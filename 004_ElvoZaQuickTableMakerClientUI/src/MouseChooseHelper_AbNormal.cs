@@ -60,9 +60,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             // The first step away from the down cell is handled separately, since direction is
             // measured against _DownCellObj rather than the previous move cell.
-            if ((object)_PreviousCellObj_Move == null)
+            if (_PreviousCellObj_Move == null)
             {   //第一次：只可以是横移一个，或则纵选一个
-                if ((object)cellObj == (object)_DownCellObj)
+                if (cellObj == _DownCellObj)
                 {   //在同1个单元格中
                     return;
                 }
@@ -101,7 +101,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             }
             else
             {
-                if ((object)_PreviousCellObj_Move == (object)cellObj)
+                if (_PreviousCellObj_Move == cellObj)
                 {   //在同1个单元格中
                     return;
                 }
@@ -140,9 +140,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     return true;
                 //列序
                 List<CellIndex> cellList;
-                foreach (int sug in _VerticalSeqCellListDic.Keys)
+                foreach (int sequenceId in _VerticalSeqCellListDic.Keys)
                 {
-                    cellList = _VerticalSeqCellListDic[sug];
+                    cellList = _VerticalSeqCellListDic[sequenceId];
                     if (cellList == null || cellList.Count == 0)
                     {
                         continue;
@@ -195,11 +195,10 @@ namespace ElvoZa.QuickTableMaker.Client.UI
 
                     foreach (CCellInfo newCell in newCellList)
                     {
-                        CCellInfo newCellObj = newCell;
-                        _MainFrm.DrawBackground(newCellObj, false);//画上色,不清除旧的
+                        _MainFrm.DrawBackground(newCell, false);//画上色,不清除旧的
 
                         _VerticalSeqCellListDic[_MaxSequenceId].Add(new CellIndex
-                        { RowIndex = newCellObj.RowIndex, ColumnIndex = newCellObj.ColumnIndex });
+                        { RowIndex = newCell.RowIndex, ColumnIndex = newCell.ColumnIndex });
                     }
 
                     int count = 0;
@@ -236,10 +235,10 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     // Pairs sequences with the new row's cells by position; relies on the sequence
                     // count equalling the last row's column count, else the index runs out of
                     // range.
-                    foreach (int sug in _VerticalSeqCellListDic.Keys)
+                    foreach (int sequenceId in _VerticalSeqCellListDic.Keys)
                     {
                         CCellInfo newCellObj = newCellList[count];
-                        _VerticalSeqCellListDic[sug].Add(new CellIndex
+                        _VerticalSeqCellListDic[sequenceId].Add(new CellIndex
                         {  RowIndex = newCellObj.RowIndex, ColumnIndex = newCellObj.ColumnIndex });
                         count++;
                     }
@@ -333,7 +332,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
 
             foreach (CCellInfo cellObj in newCellList)
             {
-                if ((object)firstCellObj == null)
+                if (firstCellObj == null)
                 {
                     firstCellObj = cellObj;
                 }
@@ -376,7 +375,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                         break;
                     }
                 }
-                if ((object)tempCellObj == null)
+                if (tempCellObj == null)
                 {  //没有找到
                     return false;
                 }
@@ -435,7 +434,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             bool isHzonal = moveDirection == CellMoveDirection.Horizen;
 
-            List<CCellInfo> hCells = new List<CCellInfo>();
+            List<CCellInfo> newCells = new List<CCellInfo>();
             if (isHzonal == true)
             {   //横向
                 int currColIndex = cellObj.ColumnIndex;
@@ -450,7 +449,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                         return null;
                     }
                     CCellInfo hCell = _MainFrm._TableParm.RowList[rowIndex].CellsList[currColIndex];
-                    hCells.Add(hCell);
+                    newCells.Add(hCell);
                 }
 
 
@@ -466,16 +465,16 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     // Vertical: the new row's cell aligned by physical position with each selected
                     // column of the last row, so column indexes may differ between rows.
                     CCellInfo tempCellObj = tempRow.GetCellInRow_Phy(vCell.Width_Physical, vCell.CellWidthTo_Physical);
-                    if ((object)tempCellObj == null)
+                    if (tempCellObj == null)
                     {
                         return null;
                     }
-                    hCells.Add(tempCellObj);
+                    newCells.Add(tempCellObj);
                 }
 
             }
 
-            return hCells;
+            return newCells;
         }
         #endregion
 
