@@ -154,8 +154,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 if (this._CellObj.Column != null)
                 {
                     BColumn bColumn = new BColumn(this._CellObj.Column);
-                    bool flag = bColumn.CheckExistLinkCell();
-                    if (flag)
+                    bool hasLinkCell = bColumn.CheckExistLinkCell();
+                    if (hasLinkCell)
                     {
                         gp_Split.IsEnabled = txb_ColuNum_Row.IsEnabled = false;
                     }
@@ -195,14 +195,14 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 int W = 0;
                 int H = 0;
                 string fontType = cmb_Font.SelectedValue.ToString();
-                double fiveFontSize = CharacterSizeHelper.GetFontSize(fontType);
+                double characterSize = CharacterSizeHelper.GetFontSize(fontType);
                 // One character cell is taken off each axis before clamping. Example: width 40 mm
                 // with a size of 3.698 gives floor(10.81) = 10, minus 1 = 9 characters wide.
-                W = (int)Math.Floor((width_Phy / fiveFontSize)) - 1;
+                W = (int)Math.Floor((width_Phy / characterSize)) - 1;
                 // A cell narrower than two character sizes would give -1 or less, so the count is
                 // clamped at zero rather than shown negative.
                 W = (W < 0) ? 0 : W;
-                H = (int)Math.Floor((height_Phy / fiveFontSize)) - 1;
+                H = (int)Math.Floor((height_Phy / characterSize)) - 1;
                 H = H < 0 ? 0 : H;
                 int count = H * W;
                 lbl_FontCount.Content = string.Format("宽可容纳{0}字,高可容纳{1}字,共{2}字", W, H, count);
@@ -264,7 +264,6 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             gapCellWidthTo = intWidth - _PreviousCellTo;
             gapRowHeight = intHeight - _PreviousRowTo;
 
-            CRowInfo row = _CellObj.Row;
             if (gapRowHeight != 0)
             {
                 //调整行高
@@ -501,7 +500,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 BCell bCell = new BCell(this._CellObj);
                 // The returned list is not used. Undo records only this cell and the single link
                 // type.
-                List<CLinkCell> list = bCell.AddLinker(link);
+                bCell.AddLinker(link);
                 OpertionInfo_Linker opera = new OpertionInfo_Linker();
                 List<CLinkType> linkType = new List<CLinkType>();
                 linkType.Add(link);
@@ -525,8 +524,6 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 CheckBox ckb = sender as CheckBox;
                 string name = ckb.Name;
                 CLinkType link = CLinkType.向右合并;
-                int curRow = this._CellObj.Row.Index;
-                int curCol = this._CellObj.ColumnIndex;
                 if (name == ckb_Top.Name)
                 {
                     link = CLinkType.向上合并;
@@ -706,10 +703,10 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 // One text box serves both directions. Vertical means a split into columns, and
                 // otherwise the value is a row count. A parse failure leaves 0, which the guard
                 // below treats as nothing to do.
-                bool isRow = rbt_Vert.IsChecked.Value;
+                bool isVertical = rbt_Vert.IsChecked.Value;
                 int columCount = 0;
                 int rowCount = 0;
-                if (isRow)
+                if (isVertical)
                 {
                     int.TryParse(txb_ColumnNumber_Cell.Text.Trim(), out columCount);
                 }
@@ -723,11 +720,11 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                     return;
                 }
 
-                BCell b = new BCell(_CellObj);
+                BCell bCell = new BCell(_CellObj);
                 if (rowCount > 1)
                 {
                     // Row splits record no undo entry; only column splits do.
-                    b.SplitCells_Row(rowCount);
+                    bCell.SplitCells_Row(rowCount);
                 }
                 if (columCount > 1)
                 {
@@ -740,7 +737,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                         txb_ColumnNumber_Cell.Text = string.Format("列宽不能小于最小值{0}mm", ConfigureManager.MinColumnWidth);
                         return;
                     }
-                    b.SplitCells_Column(columCount);
+                    bCell.SplitCells_Column(columCount);
                     OpertionInfo_SplitCellVertical opera = new OpertionInfo_SplitCellVertical();
                     opera.Count = columCount;
                     opera.CellObj = this._CellObj;

@@ -161,8 +161,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
       // shrinks below its XAML size. Example: 50 columns gives 30+1500+50=1580, so the width
       // becomes 1200.
       var tableWidth = _StartX + columnCount * _DefaultCellWidth + 50;
-      var differWidth = tableWidth > 1200 ? 1200 : tableWidth;
-      Width = width > tableWidth ? width : differWidth;
+      var cappedWidth = tableWidth > 1200 ? 1200 : tableWidth;
+      Width = width > tableWidth ? width : cappedWidth;
 
       var height = Height;
       var tableHeight = _StartY + rowCount * _DefaultCellHeight + 140;
@@ -832,15 +832,15 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         _MainFrm.DrawWholeTable(_MainFrm._TableParm);
 
         //还原Path
-        Path convertPath;
+        Path removedPath;
         foreach (string pathKey in info.RemovedPaths.Keys)
         {
-          convertPath = info.RemovedPaths[pathKey];
+          removedPath = info.RemovedPaths[pathKey];
           // A path may already be back on the canvas, and adding a child that is already present
           // would throw. This applies when two records share the same line object.
-          if (!canHeader.Children.Contains(convertPath))
+          if (!canHeader.Children.Contains(removedPath))
           {
-            canHeader.Children.Add(convertPath);
+            canHeader.Children.Add(removedPath);
           }
         }
 

@@ -56,9 +56,6 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 }
 
                 //获取用户登录信息与界面设置
-                Boolean rememberPwd = this.ckb_RemPwd.IsChecked.Value;
-                Boolean autoLogin = this.ckb_AutoLogin.IsChecked.Value;
-
                 TableMakerService.UserToken user = new TableMakerService.UserToken()
                 {
                     Name = userName,
