@@ -55,8 +55,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI {
             // rest pushed back in order.
             List<OpertionInfo> operInfoList = new List<OpertionInfo>();
             for (int i = 0; i < ConfigureManager.RevertStepCountValue; i++) {
-                OpertionInfo obj = _OperationQuenu.Pop();
-                operInfoList.Add(obj);
+                operInfoList.Add(_OperationQuenu.Pop());
             }
             operInfoList.Reverse();
             operInfoList.RemoveAt(0);

@@ -8,6 +8,7 @@ using System.IO;
 using System.Windows.Controls;
 
 using ElvoZa.QuickTableMaker.Client.BLayer;
+using ElvoZa.QuickTableMaker.Client.CommonLib;
 
 namespace ElvoZa.QuickTableMaker.Client.UI
 {
@@ -96,8 +97,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             }
             string username = e.Result as string;
             txb_UserName.Text = username;
-            // The password is a fixed literal set here, not a value returned by RegisteUser.
-            txb_Pwd.Text = "666666";
+            // The password is the fixed default, not a value returned by RegisteUser.
+            txb_Pwd.Text = Constant.DefaultPwd;
 
             lbl_Info.Content = "用户注册成功.";
 
@@ -115,9 +116,7 @@ namespace ElvoZa.QuickTableMaker.Client.UI
             // This runs on the worker thread and must not touch controls. A thrown exception
             // arrives as e.Error in the completed handler.
             BUser bUser = new BUser();
-            string username = bUser.RegisteUser();
-
-            e.Result = username;
+            e.Result = bUser.RegisteUser();
         }
 
         /// <summary>

@@ -58,9 +58,9 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             try
             {
-                string str = txb_Count.Text.Trim();
+                string countText = txb_Count.Text.Trim();
                 int count = 0;
-                if (!int.TryParse(str, out count))
+                if (!int.TryParse(countText, out count))
                 {
                     //验证失败
                     txb_Count.Text = "";
@@ -80,8 +80,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 _SplitCount = count;
                 if(_IsRow)
                 {
-                    BRow obj = new BRow(_RowObj);
-                    obj.SplitRow(count);
+                    BRow bRow = new BRow(_RowObj);
+                    bRow.SplitRow(count);
                     _IsSuccess = true;
                     this.Close();
                     return;
@@ -100,14 +100,14 @@ namespace ElvoZa.QuickTableMaker.Client.UI
                 }
                 if (_CellObj != null)
                 {
-                    BCell oCell = new BCell(_CellObj);
-                    oCell.SplitCells_Column(count);
+                    BCell bCell = new BCell(_CellObj);
+                    bCell.SplitCells_Column(count);
                     _IsSuccess = true;
                     this.Close();
                     return;
                 }
-                BColumn obj2 = new BColumn(_ColumnObj);
-                obj2.SplitColumn(count);
+                BColumn bColumn = new BColumn(_ColumnObj);
+                bColumn.SplitColumn(count);
                 _IsSuccess = true;
                 this.Close();
             }

@@ -42,14 +42,14 @@ namespace ElvoZa.QuickTableMaker.Client.UI
         {
             // DeQueue returns null once no steps remain, so a click on an empty queue only
             // disables the button.
-            OpertionInfo lastOpebj = _QueueMager.DeQueue( );
-            if (lastOpebj == null)
+            OpertionInfo lastOpertInfo = _QueueMager.DeQueue( );
+            if (lastOpertInfo == null)
             {
                 _UndoControl.IsEnabled = false;
                 return;
             }
 
-            UnDo(lastOpebj, mainWindow);
+            UnDo(lastOpertInfo, mainWindow);
 
             // The button stays enabled while further steps remain queued after this one is undone.
             _UndoControl.IsEnabled = !_QueueMager.IsEmpty( );

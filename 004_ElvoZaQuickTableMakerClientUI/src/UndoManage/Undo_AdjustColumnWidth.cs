@@ -46,8 +46,8 @@ namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage
                 // adjustment together.
                 gapWidth = -gapWidth;
 
-                BColumn bobject = new BColumn(modifyColumn);
-                bobject.Adjust_WidthAndTo_Cacasde_AdjustNext(gapWidth, pixValue);
+                BColumn bColumn = new BColumn(modifyColumn);
+                bColumn.Adjust_WidthAndTo_Cacasde_AdjustNext(gapWidth, pixValue);
 
                 // The table is redrawn after the width change so the restored width shows before
                 // the column list reloads.

@@ -11,17 +11,17 @@ namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage {
             try {
                 OpertionInfo_AdjustRowHeight opInfoObj = _OpertInfo as OpertionInfo_AdjustRowHeight;
                 CRowInfo rowObj = opInfoObj.RowObj;
-                double rHeight = opInfoObj.GapHeight;
+                double gapHeight = opInfoObj.GapHeight;
                 // GapHeight is in millimetres. The pixel gap takes the opposite sign of GapHeight
-                // and rHeight is negated too, so the recorded change is reversed. Example: +5 mm
+                // and gapHeight is negated too, so the recorded change is reversed. Example: +5 mm
                 // becomes -5 mm and minus the pixel size of 5 mm.
-                double rPixHeight = mainWindow._MetriceHelper.ConvertMMToPix(Math.Abs(rHeight));
-                if (rHeight > 0) {
-                    rPixHeight = -rPixHeight;
+                double gapHeightPix = mainWindow._MetriceHelper.ConvertMMToPix(Math.Abs(gapHeight));
+                if (gapHeight > 0) {
+                    gapHeightPix = -gapHeightPix;
                 }
-                rHeight = -rHeight;
+                gapHeight = -gapHeight;
                 BRow rowBObj = new BRow(rowObj);
-                rowBObj.AdjustRowHeight(rHeight, rPixHeight);
+                rowBObj.AdjustRowHeight(gapHeight, gapHeightPix);
                 // On the header tab the row list is refreshed, otherwise the tree view is.
                 if (mainWindow.tabItem_Header.IsSelected)
                     mainWindow.LoadRowToLsb();

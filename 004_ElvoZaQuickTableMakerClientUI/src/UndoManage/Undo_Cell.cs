@@ -44,15 +44,15 @@ namespace ElvoZa.QuickTableMaker.Client.UI.UndoManage
                     // This is the index of the last cell, and the label shows its number. With 4
                     // cells, index 3 is removed and the label says column 4. An empty row gives
                     // -1, and RemoveAt throws, which is only traced.
-                    int cCellsCount = mainWindow._TableParm.RowList[rowIndex_OpInfo].CellsList.Count - 1;
-                    mainWindow.Lbl_Cell.Text = mainWindow._IsAccuracy ? string.Format("第{0}栏宽至", cCellsCount + 1) : string.Format("第{0}栏宽字数", cCellsCount + 1);
+                    int lastCellIndex = mainWindow._TableParm.RowList[rowIndex_OpInfo].CellsList.Count - 1;
+                    mainWindow.Lbl_Cell.Text = mainWindow._IsAccuracy ? string.Format("第{0}栏宽至", lastCellIndex + 1) : string.Format("第{0}栏宽字数", lastCellIndex + 1);
                     mainWindow.Lbl_Cell.Foreground = new SolidColorBrush(Colors.Black);
                     mainWindow.txb_CellWidth.Text = "";
                     mainWindow.txb_CellWidth.IsEnabled = true;
                     mainWindow.txb_CellWidth.Focus();
                     // Removal happens before DrawWholeTable and the tree reload, so both reflect
                     // the shorter row.
-                    mainWindow._TableParm.RowList[rowIndex_OpInfo].CellsList.RemoveAt(cCellsCount);
+                    mainWindow._TableParm.RowList[rowIndex_OpInfo].CellsList.RemoveAt(lastCellIndex);
                     mainWindow.DrawWholeTable(mainWindow._TableParm);
                     mainWindow.LoadTableInfoToTreeView();
                 }
