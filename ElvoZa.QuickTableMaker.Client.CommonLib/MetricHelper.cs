@@ -33,16 +33,16 @@ namespace ElvoZa.QuickTableMaker.Client.CommonLib
             )
         {
             // There are 25.4 mm in an inch, e.g. 25.4 mm at 120 DPI gives 120 px.
-            double dwithD = mmLenght / 25.4;
-            return dwithD * _DPIX;
+            double inches = mmLenght / 25.4;
+            return inches * _DPIX;
         }
         public double ConvertPixToMM(
             double pix
             )
         {
             // Inverse of ConvertMMToPix, e.g. 96 px at 96 DPI gives 25.4 mm.
-            double dwithP = pix / _DPIX;
-            return dwithP * 25.4;
+            double inches = pix / _DPIX;
+            return inches * 25.4;
         }
         private static int ConvertDPI(
             double dpiValue
